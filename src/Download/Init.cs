@@ -371,7 +371,7 @@ public class Init : MonoBehaviour{
 			"You escaped the threat of the black widow.\n...Or did you?\n...Unfortunately, you found\n0 of the clues."};
 	}
 
-	public void StartDialogue(string[] msg,bool evt,int eventIndex,float wait,GameObject obj,string action){
+	public void StartDialogue(string[] msg,bool evt,int eventIndex,float wait,GameObject obj = null,string action = ""){
 		StartCoroutine(CoStartDialogue(msg,evt,eventIndex,wait,obj,action));
 	}
 

@@ -40,7 +40,7 @@ public class Batteries : MonoBehaviour {
 					batteries[id].AddComponent<HighlightableObject>();
 					batteries[id].gameObject.GetComponent<BoxCollider>().enabled = true;
 					batteries[id].gameObject.AddComponent<ObjectPickup>().itemName = batteryType;
-					batteries[id].gameObject.GetComponent<ObjectPickup>().item = (batteryType == "Battery (new)") ? Init.inventoryItemsType.BatteryN : Init.inventoryItemsType.BatteryU;
+					batteries[id].gameObject.GetComponent<ObjectPickup>().item = (batteryType == "Battery (new)") ? Init.inventoryItemsType.BATTERY_HIGH : Init.inventoryItemsType.BATTERY_LOW;
 					batteries[id].gameObject.GetComponent<ObjectPickup>().canRotate = true;
 				}
 				
@@ -57,7 +57,7 @@ public class Batteries : MonoBehaviour {
 				batteries[batteryId].AddComponent<HighlightableObject>();
 				batteries[batteryId].gameObject.GetComponent<BoxCollider>().enabled = true;
 				batteries[batteryId].gameObject.AddComponent<ObjectPickup>().itemName = batteryType;
-				batteries[batteryId].gameObject.GetComponent<ObjectPickup>().item = (batteryType == "Battery (new)") ? Init.inventoryItemsType.BatteryN : Init.inventoryItemsType.BatteryU;
+				batteries[batteryId].gameObject.GetComponent<ObjectPickup>().item = (batteryType == "Battery (new)") ? Init.inventoryItemsType.BATTERY_HIGH : Init.inventoryItemsType.BATTERY_LOW;
 				batteries[batteryId].gameObject.GetComponent<ObjectPickup>().canRotate = true;
 			
 				i++;

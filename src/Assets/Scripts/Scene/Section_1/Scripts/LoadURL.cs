@@ -20,6 +20,7 @@ public class LoadURL : MonoBehaviour {
 			versionReal = int.Parse(www.text);
 
 			if(versionReal > versionNumber && GetComponent<GUIPopup>() == null) {
+				GUITitleScreen.popupIsOpen = true;
 				gameObject.AddComponent<GUIPopup>().FormatOptions("A newer game version is available at\nwww.game-updates.example", new string[] {"OK"}, new string[] {"Dismiss"}, new Vector2(200 , 270), gameObject);
 			}
 			

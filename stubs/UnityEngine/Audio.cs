@@ -1,0 +1,42 @@
+// Stand-in for Unity's audio: clips have a name and a length; sources sound in game time and report to Host.sounds (engine stand-in, plain).
+namespace UnityEngine {
+	public class AudioClip : Object {
+		public float length;
+		// host side: a placeholder clip
+		public AudioClip(string name, float length){ this.name = name; this.length = length; }
+	}
+
+	public class AudioSource : Behaviour {
+		public AudioClip clip;
+		public bool loop, mute;
+		public float volume = 1f, pitch = 1f;
+		AudioClip played;
+		bool playing;
+		double start, shotsEnd;
+
+		// true while the played clip (until its length passes; looping: until Stop) or a one-shot still sounds
+		public bool isPlaying {
+			get { return (playing && (loop || Host.time < start + played.length - 1e-6)) || Host.time < shotsEnd - 1e-6; }
+		}
+		public float time { get { return playing ? (float)(Host.time - start) : 0f; } }
+		public void Play(){
+			if(clip == null) return;
+			played = clip; playing = true; start = Host.time;
+			Host.sounds.Add(clip.name);
+		}
+		public void Stop(){ playing = false; shotsEnd = 0; }
+		public void Pause(){ playing = false; }
+		public void PlayOneShot(AudioClip clip){ PlayOneShot(clip, 1f); }
+		public void PlayOneShot(AudioClip clip, float volumeScale){
+			if(clip == null) return;
+			if(Host.time + clip.length > shotsEnd) shotsEnd = Host.time + clip.length;
+			Host.sounds.Add(clip.name);
+		}
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position){ if(clip != null) Host.sounds.Add(clip.name); }
+	}
+
+	public class AudioListener : Behaviour {
+		public static float volume = 1f;
+		public static bool pause;
+	}
+}

@@ -1,0 +1,190 @@
+// Stand-in for Unity's Time, Screen, Application, Debug, cameras, lights, renderers, materials, textures, particles, settings and animation (engine stand-in, plain).
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public static class Time {
+		public static float time { get { return (float)Host.time; } }
+		public static float deltaTime { get { return Host.frameTime; } }
+		public static float realtimeSinceStartup { get { return (float)Host.time; } }
+		public static int frameCount { get { return Host.frame; } }
+		public static float timeScale = 1f;
+	}
+
+	public static class Screen {
+		public static int width = 1024, height = 768;
+		public static bool lockCursor, showCursor = true, fullScreen;
+		public static void SetResolution(int w, int h, bool full){ width = w; height = h; fullScreen = full; }
+	}
+
+	public static class Application {
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static int targetFrameRate = -1;
+		public static string loadedLevelName { get { return Host.loadedScene; } }
+		// at the end of the frame, through the scene the host registered
+		public static void LoadLevel(string name){ Host.pendingLevel = name; }
+		public static void Quit(){ Host.quit = true; }
+		public static void OpenURL(string url){ Host.Log("OpenURL " + url); }
+	}
+
+	public static class Debug {
+		public static void Log(object message){ Host.Log(message == null ? "Null" : message.ToString()); }
+		public static void LogWarning(object message){ Host.Log("Warning: " + message); }
+		public static void LogError(object message){ Host.Log("Error: " + message); }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f){}
+		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f){}
+	}
+
+	public class Camera : Behaviour {
+		public float fieldOfView = 60f, depth;
+		// the first enabled Camera on an active object tagged "MainCamera"
+		public static Camera main {
+			get {
+				foreach(GameObject go in Host.objects)
+					if(go.tag == "MainCamera" && go.activeInHierarchy && Host.InScene(go)){ Camera c = go.GetComponent<Camera>(); if(c != null && c.enabled) return c; }
+				return null;
+			}
+		}
+	}
+
+	public class Light : Behaviour {
+		public float intensity = 1f, range = 10f, spotAngle = 30f;
+		public Color color = Color.white;
+	}
+
+	public class Renderer : Component {
+		public bool enabled = true;
+		[SerializeField] Material[] mats = new Material[0];
+		public Material material {
+			get { if(mats.Length == 0) mats = new Material[]{ new Material() }; return mats[0]; }
+			set { if(mats.Length == 0) mats = new Material[1]; mats[0] = value; }
+		}
+		// a new array each time (the renderer's own materials in it)
+		public Material[] materials { get { return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); } }
+		public Material sharedMaterial { get { return material; } set { material = value; } }
+		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
+		public bool isVisible { get { return enabled; } }
+		// a clone gets its own materials
+		internal override void Cloned(){ for(int i = 0; i < mats.Length; i++) if(mats[i] != null) mats[i] = new Material(mats[i]); }
+	}
+	public class MeshRenderer : Renderer {}
+
+	public class Material : Object {
+		public Color color = Color.white;
+		public Texture mainTexture;
+		public Shader shader;
+		Dictionary<string, object> props = new Dictionary<string, object>();
+		public Material(){ name = "Default-Diffuse"; shader = Shader.Find("Diffuse"); }
+		public Material(Shader shader){ name = ""; this.shader = shader; }
+		public Material(Material source){
+			name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader;
+			props = new Dictionary<string, object>(source.props);
+		}
+		public bool HasProperty(string propertyName){ return propertyName == "_Color" || propertyName == "_MainTex" || props.ContainsKey(propertyName); }
+		public Color GetColor(string n){ object v; return n == "_Color" ? color : props.TryGetValue(n, out v) ? (Color)v : Color.black; }
+		public void SetColor(string n, Color c){ if(n == "_Color") color = c; else props[n] = c; }
+	}
+
+	public class Shader : Object {
+		static Dictionary<string, Shader> all = new Dictionary<string, Shader>();
+		public bool isSupported { get { return true; } }
+		public static Shader Find(string name){
+			Shader s;
+			if(!all.TryGetValue(name, out s)) all[name] = s = new Shader{ name = name };
+			return s;
+		}
+	}
+
+	public class Texture : Object {
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
+	}
+	public class Texture2D : Texture {
+		// host side: a blank texture (name settable)
+		public Texture2D(int width, int height){ this.width = width; this.height = height; name = ""; }
+		public void SetPixel(int x, int y, Color color){}
+		public void Apply(){}
+	}
+
+	public class ParticleEmitter : Component {
+		public bool emit = true, enabled = true;
+		public void Emit(){}
+	}
+
+	public class ParticleSystem : Component {
+		public bool enableEmission = true;
+		public float startSize = 1f, emissionRate = 10f;
+		bool playing = true;
+		public bool isPlaying { get { return playing; } }
+		public void Play(){ playing = true; }
+		public void Stop(){ playing = false; }
+	}
+
+	public static class QualitySettings {
+		public static int vSyncCount;
+		static int level = 3;
+		public static int GetQualityLevel(){ return level; }
+		public static void SetQualityLevel(int index){ level = index; }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges){ level = index; }
+	}
+
+	public static class RenderSettings {
+		public static bool fog;
+	}
+
+	public class AnimationEvent {
+		public float time;
+		public string functionName;
+		public string stringParameter;
+		public float floatParameter;
+		public int intParameter;
+	}
+
+	public class AnimationClip : Object {
+		List<AnimationEvent> evs = new List<AnimationEvent>();
+		float len = -1;
+		public AnimationClip(){ name = ""; }
+		public AnimationEvent[] events { get { return evs.ToArray(); } set { evs = new List<AnimationEvent>(value); } }
+		public void AddEvent(AnimationEvent evt){ evs.Add(evt); }
+		// settable; by default the time of the last event
+		public float length {
+			get { if(len >= 0) return len; float m = 0; foreach(AnimationEvent e in evs) m = Mathf.Max(m, e.time); return m; }
+			set { len = value; }
+		}
+	}
+
+	// plays its clip in game time; each event calls SendMessage(functionName) on the object at its time
+	public class Animation : Behaviour {
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		bool playing, auto = true;
+		double start;
+		int next;
+		AnimationEvent[] evs;
+		public bool isPlaying { get { return playing; } }
+		public bool Play(){
+			if(clip == null) return false;
+			playing = true; auto = false; start = Host.time; next = 0;
+			var l = new List<AnimationEvent>(clip.events);
+			evs = new AnimationEvent[l.Count];
+			for(int i = 0; i < evs.Length; i++){ int k = 0; for(int j = 1; j < l.Count; j++) if(l[j].time < l[k].time) k = j; evs[i] = l[k]; l.RemoveAt(k); }
+			return true;
+		}
+		public bool Play(string animation){ return Play(); }
+		public void Stop(){ playing = false; }
+		internal override void Enabled(){ auto = true; }
+		internal void Tick(){
+			if(auto){ auto = false; if(playAutomatically && !playing) Play(); }
+			if(!playing) return;
+			double t = Host.time - start;
+			while(playing && next < evs.Length && evs[next].time <= t + 1e-6){
+				AnimationEvent e = evs[next++];
+				if(!string.IsNullOrEmpty(e.stringParameter)) gameObject.SendMessage(e.functionName, e.stringParameter);
+				else if(e.floatParameter != 0) gameObject.SendMessage(e.functionName, e.floatParameter);
+				else if(e.intParameter != 0) gameObject.SendMessage(e.functionName, e.intParameter);
+				else gameObject.SendMessage(e.functionName);
+			}
+			if(playing && next >= evs.Length && t >= clip.length - 1e-6) playing = false;
+		}
+	}
+}

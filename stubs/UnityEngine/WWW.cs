@@ -1,0 +1,34 @@
+// Stand-in for Unity's WWW: a real HTTP GET (HttpClient, default handler: honours http_proxy), done in the background (engine stand-in, plain).
+using System.Net.Http;
+using System.Threading;
+
+namespace UnityEngine {
+	public class WWW : System.IDisposable {
+		static readonly HttpClient client = new HttpClient{ Timeout = System.TimeSpan.FromSeconds(10) };
+		internal static int pending;
+		public readonly string url;
+		volatile bool done;
+		string err, body = "";
+
+		public WWW(string url){
+			this.url = url;
+			Interlocked.Increment(ref pending);
+			System.Threading.Tasks.Task.Run(async () => {
+				try {
+					using(HttpResponseMessage r = await client.GetAsync(url)){
+						string b = await r.Content.ReadAsStringAsync();
+						if(r.IsSuccessStatusCode) body = b; else err = (int)r.StatusCode + " " + r.ReasonPhrase;
+					}
+				} catch(System.Exception e){ err = e.InnerException != null ? e.Message + " (" + e.InnerException.Message + ")" : e.Message; }
+				done = true;
+				Interlocked.Decrement(ref pending);
+			});
+		}
+		public bool isDone { get { return done; } }
+		public float progress { get { return done ? 1f : 0f; } }
+		// null on success, the message otherwise
+		public string error { get { return done ? err : null; } }
+		public string text { get { return done && err == null ? body : ""; } }
+		public void Dispose(){}
+	}
+}
