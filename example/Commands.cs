@@ -2,7 +2,17 @@ using System;
 using System.Globalization;
 using UnityEngine;
 
-// The start's commands, each what a player does (also what the tests drive the game with)
+// The start's commands, each what a player does (also what the tests drive the game with):
+//   wait SECONDS       let the game run
+//   press KEY          a key down and up (KeyCode name: Escape, F, F2, Space, ...)
+//   type TEXT          typed text, then Enter
+//   click              the left button (down, up); click X Y at a screen point (x right, y down from the top-left);
+//                      click LABEL at the centre of that text on the screen (New Game, YES, OK, ...)
+//   hold SECONDS       the left button held
+//   move H V SECONDS   the Horizontal and Vertical axes held (-1..1)
+//   turn X Y           the mouse axes for one frame
+//   goto NAME          walk to a named object and face it (into it when it is a trigger box)
+//   quit               end the program
 public static class Commands {
 
 	public static Action onFrame;   // called after each frame the commands step (the program prints the screen)

@@ -31,7 +31,11 @@ public static class Program {
 			string command;
 			if(commands.TryDequeue(out command)){
 				if(command.Trim().Length > 0) Console.WriteLine("> " + command.Trim());
-				Commands.Run(command);
+				try {
+					Commands.Run(command);
+				} catch(Exception e){
+					Console.WriteLine("bad command (" + e.Message + ")");
+				}
 			}else if(Volatile.Read(ref inputEnded)){
 				if(commands.IsEmpty){
 					Commands.Run("wait 5");
@@ -49,7 +53,7 @@ public static class Program {
 		StringBuilder text = new StringBuilder();
 		foreach(Drawn d in Host.screen){
 			string line = d.ToString();
-			double alpha = Math.Round(d.alpha, 1);
+			double alpha = Math.Round(Math.Max(d.alpha, 0f), 1);
 			if(alpha < 1) line += " (" + alpha.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + ")";
 			text.Append("  | ").Append(line.Replace("\n", "\n  |   ")).Append('\n');
 		}

@@ -190,7 +190,7 @@ trigger_emergency_hallway -0.75 1 -29 2.5 2 1.5";
 		Rend(Child("zippo_lighter", motor.hand5, 0, 0.05f, 0.1f));
 		motor.hand6 = Hand("arm_fire_extinguisher", cam);
 		motor.hand6.AddComponent<AudioSource>();
-		Child("ExtinguisherSystem", motor.hand6, 0, 0.2f, 0.3f).AddComponent<ParticleEmitter>();
+		Child("ExtinguisherSystem", motor.hand6, 0, 0.2f, 0.3f).AddComponent<ParticleEmitter>().emit = false;
 
 		CameraAnimation camAnim = cam.AddComponent<CameraAnimation>();
 		camAnim.arms = new GameObject[]{ Hand("arms_hide", cam), Hand("arms_crouch", cam) };
@@ -370,7 +370,7 @@ trigger_emergency_hallway -0.75 1 -29 2.5 2 1.5";
 		return widow;
 	}
 
-	// a camera with an animation clip whose events run on its scripts; endEvent at endTime (0: the outro's events)
+	// a cut-scene camera whose clip's events call its scripts: endEvent at endTime, or (endEvent null) the outro's steps, played on activation
 	static GameObject ActionCamera(string name, float x, float y, float z, Vector3 look, float endTime, string endEvent){
 		GameObject go = Make(name, x, y, z);
 		go.transform.LookAt(look);

@@ -26,8 +26,6 @@ namespace UnityEngine {
 		public static bool operator !=(Vector2 a, Vector2 b){ return !(a == b); }
 		public static implicit operator Vector3(Vector2 v){ return new Vector3(v.x, v.y, 0); }
 		public static implicit operator Vector2(Vector3 v){ return new Vector2(v.x, v.y); }
-		public override bool Equals(object o){ return o is Vector2 v && x == v.x && y == v.y; }
-		public override int GetHashCode(){ return x.GetHashCode() ^ (y.GetHashCode() << 2); }
 		public override string ToString(){ return "(" + F(x) + ", " + F(y) + ")"; }
 		internal static string F(float v){ return v.ToString("F1", CultureInfo.InvariantCulture); }
 	}
@@ -75,8 +73,6 @@ namespace UnityEngine {
 		public static Vector3 operator /(Vector3 a, float d){ return new Vector3(a.x / d, a.y / d, a.z / d); }
 		public static bool operator ==(Vector3 a, Vector3 b){ return (a - b).sqrMagnitude < 1e-10f; }
 		public static bool operator !=(Vector3 a, Vector3 b){ return !(a == b); }
-		public override bool Equals(object o){ return o is Vector3 v && x == v.x && y == v.y && z == v.z; }
-		public override int GetHashCode(){ return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 		public override string ToString(){ return "(" + Vector2.F(x) + ", " + Vector2.F(y) + ", " + Vector2.F(z) + ")"; }
 	}
 
@@ -99,8 +95,6 @@ namespace UnityEngine {
 		}
 		public static bool operator ==(Quaternion a, Quaternion b){ return Mathf.Abs(Dot(a, b)) > 0.999999f; }
 		public static bool operator !=(Quaternion a, Quaternion b){ return !(a == b); }
-		public override bool Equals(object o){ return o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w; }
-		public override int GetHashCode(){ return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 		public override string ToString(){ return "(" + Vector2.F(x) + ", " + Vector2.F(y) + ", " + Vector2.F(z) + ", " + Vector2.F(w) + ")"; }
 
 		public static float Dot(Quaternion a, Quaternion b){ return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
@@ -205,8 +199,6 @@ namespace UnityEngine {
 		public static Color operator *(float d, Color x){ return x * d; }
 		public static bool operator ==(Color x, Color y){ return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 		public static bool operator !=(Color x, Color y){ return !(x == y); }
-		public override bool Equals(object o){ return o is Color c && c == this; }
-		public override int GetHashCode(){ return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
 		public override string ToString(){ return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
@@ -219,10 +211,6 @@ namespace UnityEngine {
 		public float yMax { get { return y + height; } }
 		public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
 		public bool Contains(Vector2 point){ return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height; }
-		public static bool operator ==(Rect a, Rect b){ return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
-		public static bool operator !=(Rect a, Rect b){ return !(a == b); }
-		public override bool Equals(object o){ return o is Rect r && r == this; }
-		public override int GetHashCode(){ return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
 		public override string ToString(){ return "(x:" + Vector2.F(x) + ", y:" + Vector2.F(y) + ", width:" + Vector2.F(width) + ", height:" + Vector2.F(height) + ")"; }
 	}
 

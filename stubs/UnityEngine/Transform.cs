@@ -84,7 +84,7 @@ namespace UnityEngine {
 		public void Translate(Vector3 translation){ Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo){ position += relativeTo == Space.Self ? rotation * translation : translation; }
 
-		public void LookAt(Transform target){ LookAt(target.position, Vector3.up); }
+		public void LookAt(Transform target){ if(target != null) LookAt(target.position, Vector3.up); }
 		public void LookAt(Transform target, Vector3 worldUp){ LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition){ LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp){
