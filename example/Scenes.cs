@@ -41,8 +41,8 @@ floor - 0 0 -0.05 -18 30 0.1 50
 my_desk - 0 2 0.4 3.2 1.6 0.8 0.8
 my_screen my_screen 8 2 1.15 3.4 0.6 0.4 0.05
 my_chair my_chair 8 2 0.45 2.3 0.5 0.9 0.5
-desk_drawer_right1 drawer 0 2.6 0.6 2.85 0.4 0.2 0.1
-desk_drawer_left1 drawer 0 1.4 0.6 2.85 0.4 0.2 0.1
+desk_drawer_right1 drawer 0 2.6 0.6 2.75 0.4 0.2 0.1
+desk_drawer_left1 drawer 0 1.4 0.6 2.75 0.4 0.2 0.1
 lamp lamp 8 3.2 1.0 3.4 0.2 0.4 0.2
 radio radio 8 0.9 0.95 3.4 0.3 0.2 0.2
 android_mascot android_mascot 8 1.3 0.95 3.3 0.1 0.2 0.1
@@ -77,7 +77,7 @@ candle candle 0 -8.5 0.9 -7.8 0.05 0.2 0.05
 zippo1 zippo 8 -3.8 0.9 -7.6 0.05 0.08 0.02
 zippo2 zippo 8 2.6 0.85 3.6 0.05 0.08 0.02
 note6 note6 8 -2.6 0.95 -17 0.2 0.01 0.3
-printer - 0 0.08 1.0 -19.9 0.5 0.4 0.4
+printer - 0 0.08 0.75 -19.9 0.5 1.5 0.4
 note7 note7 8 0.6 1.0 -19.6 0.2 0.01 0.3
 key2 emergency_key 8 -2.6 1.0 -20 0.05 0.02 0.1
 door_it_room door_unlocked_open 0 3 1 -19 0.1 2 1
@@ -182,6 +182,9 @@ trigger_emergency_hallway -0.75 1 -29 2.5 2 1.5";
 		motor.hand4 = Hand("arm_candle", cam);
 		GameObject heldCandle = Child("candle", motor.hand4, 0, 0.1f, 0.1f);
 		Rend(heldCandle);
+		CapsuleCollider candleCap = heldCandle.AddComponent<CapsuleCollider>();   // the thrown candle's own size
+		candleCap.radius = 0.03f;
+		candleCap.height = 0.2f;
 		GameObject torch = Child("FireTorch", heldCandle, 0, 0.12f, 0);
 		torch.AddComponent<Light>();
 		torch.AddComponent<ParticleSystem>();
@@ -229,6 +232,7 @@ trigger_emergency_hallway -0.75 1 -29 2.5 2 1.5";
 			GameObject go = Make(p[0], F(p[3]), F(p[4]), F(p[5]), p[1] == "-" ? null : p[1], int.Parse(p[2]));
 			Box(go, F(p[6]), F(p[7]), F(p[8]));
 			Rend(go);
+			if(go.layer == 8) go.AddComponent<HighlightableObject>(); // interactables outline when aimed
 		}
 		foreach(string line in Lines(Triggers)){
 			string[] p = line.Split(' ');
@@ -286,6 +290,7 @@ trigger_emergency_hallway -0.75 1 -29 2.5 2 1.5";
 		Make("CoffeeSmokeSystem", 8.5f, 1.3f, -1).AddComponent<ParticleEmitter>().emit = false;
 		GameObject dripp = Make("dripp", 7, 1, -3.5f);
 		dripp.AddComponent<AudioSource>().clip = new AudioClip("dripping", 5f);
+		dripp.audio.loop = true;
 		dripp.AddComponent<ParticleEmitter>().emit = false;
 		GameObject cooler = Make("WaterCoolerSystem", 4.5f, 1, -1.5f);
 		cooler.AddComponent<ParticleEmitter>().emit = false;

@@ -507,7 +507,7 @@ public class Init : MonoBehaviour{
 	}
 	
 	public void GetSettings(){
-		Init.qualityLevel = (PlayerPrefs.HasKey("quality"))? PlayerPrefs.GetInt("quality_level") : QualitySettings.GetQualityLevel();
+		Init.qualityLevel = (PlayerPrefs.HasKey("quality"))? PlayerPrefs.GetInt("quality") : QualitySettings.GetQualityLevel();
 		Init.useHalos = (PlayerPrefs.HasKey("use_halos"))? PlayerPrefs.GetInt("use_halos"): 1;
 		Init.useSSAO = (PlayerPrefs.HasKey("ssao"))? PlayerPrefs.GetInt("ssao") : 1;
 		Init.useGlow = (PlayerPrefs.HasKey("glow"))? PlayerPrefs.GetInt("glow") : 1;

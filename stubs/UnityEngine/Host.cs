@@ -75,14 +75,26 @@ namespace UnityEngine {
 			// animations, physics (audio runs on game time)
 			foreach(GameObject go in Scene()) if(go.activeInHierarchy) foreach(Component c in go.components.ToArray()) if(c is Animation a && a.enabled) a.Tick();
 			Physics.Step(frameTime);
+			// OnBecameVisible/OnBecameInvisible, on change (plain: the object within Camera.main's fieldOfView/2 of its forward, within 30 m)
+			Camera cam = Camera.main;
+			foreach(GameObject go in Scene()) foreach(Component c in go.components.ToArray()) if(c is Renderer r){
+				Vector3 d = go.transform.position - (cam != null ? cam.transform.position : Vector3.zero);
+				bool seen = cam != null && r.enabled && go.activeInHierarchy && d.magnitude < 30f && Vector3.Angle(cam.transform.forward, d) <= cam.fieldOfView / 2f;
+				if(seen != r.seen){ r.seen = seen; Send(go, seen ? "OnBecameVisible" : "OnBecameInvisible", null, false); }
+			}
 			// OnGUI
 			screen = new List<Drawn>();
 			Event.current = Event.Make();
 			foreach(MonoBehaviour mb in Scripts()) if(Runs(mb)){ GUI.Begin(); Message(mb, "OnGUI", null, false); }
 			GUI.Begin();
 			// end of frame
-			foreach(var d in doomed.ToArray()) if(d.Value <= time + 1e-6){ doomed.Remove(d); Object.DestroyNow(d.Key); }
+			foreach(var d in doomed.ToArray()) if(d.Value <= time + 1e-6){ doomed.Remove(d); Unseen(d.Key as GameObject); Object.DestroyNow(d.Key); }
 			if(pendingLevel != null){ string l = pendingLevel; pendingLevel = null; LoadScene(l); }
+		}
+
+		// a destroyed object's renderers in view become invisible
+		static void Unseen(GameObject go){
+			if(go != null) foreach(Renderer r in go.GetComponentsInChildren<Renderer>()) if(r.seen){ r.seen = false; Send(r.gameObject, "OnBecameInvisible", null, false); }
 		}
 
 		// Step until that much game time has passed

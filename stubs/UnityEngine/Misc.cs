@@ -64,6 +64,7 @@ namespace UnityEngine {
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 		public bool isVisible { get { return enabled; } }
+		internal bool seen; // in Camera.main's view (Host sends OnBecameVisible/OnBecameInvisible on change)
 		// a clone gets its own materials
 		internal override void Cloned(){ for(int i = 0; i < mats.Length; i++) if(mats[i] != null) mats[i] = new Material(mats[i]); }
 	}

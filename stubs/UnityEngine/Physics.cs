@@ -71,13 +71,16 @@ namespace UnityEngine {
 		internal List<Collider> contacts = new List<Collider>();
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public void AddForce(Vector3 force){ velocity += force / mass; }
-		// velocity away from the point, scaled by force / mass
+		// velocity away from the point: the force for one physics step (0.02 s), falling off linearly to nothing at the radius
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius){ AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier){
+			float dist = Vector3.Distance(transform.position, explosionPosition);
+			if(explosionRadius > 0 && dist >= explosionRadius) return;
+			float falloff = explosionRadius > 0 ? 1 - dist / explosionRadius : 1;
 			explosionPosition.y -= upwardsModifier;
 			Vector3 d = (transform.position - explosionPosition).normalized;
 			if(d == Vector3.zero) d = Vector3.up;
-			velocity += d * (explosionForce / mass);
+			velocity += d * (explosionForce * falloff * 0.02f / mass);
 		}
 		internal override void Cloned(){ contacts = new List<Collider>(); }
 	}
@@ -137,7 +140,7 @@ namespace UnityEngine {
 				if(tmin > tmax){ t = 0; return false; }
 			}
 			t = tmin;
-			return true;
+			return tmax > 0; // touching and moving away is no entry
 		}
 
 		// already overlapping: blocked when moving deeper along the axis of least penetration

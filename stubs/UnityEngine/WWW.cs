@@ -4,7 +4,6 @@ using System.Threading;
 
 namespace UnityEngine {
 	public class WWW : System.IDisposable {
-		static readonly HttpClient client = new HttpClient{ Timeout = System.TimeSpan.FromSeconds(10) };
 		internal static int pending;
 		public readonly string url;
 		volatile bool done;
@@ -15,6 +14,8 @@ namespace UnityEngine {
 			Interlocked.Increment(ref pending);
 			System.Threading.Tasks.Task.Run(async () => {
 				try {
+					// a client a request: it takes HttpClient.DefaultProxy (http_proxy) as it is now
+					using(HttpClient client = new HttpClient{ Timeout = System.TimeSpan.FromSeconds(10) })
 					using(HttpResponseMessage r = await client.GetAsync(url)){
 						string b = await r.Content.ReadAsStringAsync();
 						if(r.IsSuccessStatusCode) body = b; else err = (int)r.StatusCode + " " + r.ReasonPhrase;

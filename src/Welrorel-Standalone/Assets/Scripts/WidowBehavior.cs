@@ -108,6 +108,16 @@ public class WidowBehavior : MonoBehaviour {
 	}
 	
 	/**
+	 * Tells Init whether Widow is in the player's view
+	 */
+	private void OnBecameVisible () {
+		GameObject.Find("Main Camera").GetComponent<Init>().widowIsInView = true;
+	}
+	private void OnBecameInvisible () {
+		GameObject.Find("Main Camera").GetComponent<Init>().widowIsInView = false;
+	}
+	
+	/**
 	 * Detects the trigger for the safe zone
 	 */
 	private void OnTriggerEnter (Collider other) {
