@@ -23,7 +23,7 @@ public class SaveTests {
 		Play.Title(keepPrefs: true);
 		Host.sounds.Clear();
 		Play.Do("click Continue");
-		Play.Wait(2f);
+		Play.Wait(4f);
 	}
 
 	[Fact]

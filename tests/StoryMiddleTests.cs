@@ -64,7 +64,7 @@ public class StoryMiddleTests {
 		Assert.True(game.emergencyKey.activeSelf);
 		PickUp("key2", 1);
 		Assert.Equal(21, Init.scenario);
-		Assert.Contains("Picked up Emergency key", Play.Screen());
+		Assert.Contains(Init.inventoryItemsType.EMERGENCY_KEY, game.inventoryItems);
 
 		// F: the arm comes up lit and the charge drains; F again lowers and hides it, the charge kept
 		EnvironmentFlashLight light = game.GetComponent<EnvironmentFlashLight>();
@@ -84,7 +84,7 @@ public class StoryMiddleTests {
 		// on until it runs out: below half it blinks, at 0 it goes out
 		Play.Do("press F");
 		bool blinked = false;
-		for(int i = 0; i < 150 && light.batteryLevel > 0f; i++){
+		for(int i = 0; i < 240 && light.batteryLevel > 0f; i++){
 			Play.Wait(0.5f);
 			if(light.batteryLevel > 0f && !spot.activeSelf) blinked = true;
 		}

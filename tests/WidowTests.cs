@@ -75,7 +75,7 @@ public class WidowTests {
 		Play.Wait(1f);
 		Assert.True(vignette.intensity > intensity);
 		Until(() => Play.Screen().Contains("New Game"), 12f);
-		Assert.Null(GameObject.Find("widow"));
+		Assert.True(GameObject.Find("widow") == null);
 		Assert.DoesNotContain("Game over, man.", Play.Screen());
 		Assert.Equal(0, Init.scenario);
 	}
@@ -91,7 +91,6 @@ public class WidowTests {
 			Assert.True(i.GetComponent<EnvironmentFlashLight>().flashlightOn);
 		});
 		WidowBehavior widow = init.widowInstance.GetComponent<WidowBehavior>();
-		EnvironmentFlashLight flashlight = init.GetComponent<EnvironmentFlashLight>();
 		LookAtHer(init);
 
 		// the player backs off with the light on her, keeping her within its 5 m
@@ -99,12 +98,11 @@ public class WidowTests {
 		for(float t = 0; t < 60f && init.widowInstance != null; t += 0.5f){
 			if(Distance(init) < 3.5f) Play.Do("move 0 -0.4 0.5");
 			else Play.Wait(0.5f);
-			if(init.widowInstance != null) Console.WriteLine(Time.time + " " + init.widowInstance.transform.position + " d " + Distance(init) + " h " + widow.currentHealth + " view " + init.widowIsInView + " fl " + flashlight.flashlightOn + " " + flashlight.batteryLevel + " " + Play.Screen().Replace("\n", "/") + " " + string.Join(",", Host.log.Skip(Host.log.Count - 2)));
 			if(init.widowInstance != null && init.widowInstance.transform.FindChild("BurningSmokeSystem").particleEmitter.emit) smoke = true;
 		}
 		Assert.True(smoke);
 		Assert.True(widow.currentHealth <= 0f);
-		Assert.Null(init.widowInstance);
+		Assert.True(init.widowInstance == null);
 		Assert.Contains("widow_burn", Host.sounds);
 
 		// she is gone: the effects stop and the lights come back
