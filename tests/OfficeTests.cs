@@ -107,7 +107,7 @@ public class OfficeTests {
 		Play.Do("goto trigger_movechair");
 		Play.Wait(1.5f);
 		Vector3 now = chair.transform.position;
-		Assert.True(now.z < start.z - 0.3f);          // away from the cooler
+		Assert.True(now.z < start.z - 0.3f); // away from the cooler
 		Assert.True(Mathf.Abs(now.y - start.y) < 0.01f); // back on the floor
 		Assert.Contains(Sounds(), s => s.StartsWith("chair_hit"));
 	}
