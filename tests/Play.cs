@@ -18,7 +18,7 @@ public static class Play {
 			registered = true;
 		}
 		if(!keepPrefs){
-			Host.prefsPath = Path.Combine(Path.GetTempPath(), "webcom-test-prefs.txt");
+			Host.prefsPath = Path.Combine(Path.GetTempPath(), "webcom-test-prefs-" + System.Environment.ProcessId + ".txt");
 			System.IO.File.Delete(Host.prefsPath);
 		}
 		Host.Reset();

@@ -62,6 +62,7 @@ public class StoryEndTests {
 		Assert.True(light.candleIsLit && light.candleArm.activeSelf);
 		Assert.True(light.candleArm.transform.FindChild("candle").FindChild("FireTorch").gameObject.activeSelf);
 		Assert.False(Init.badEnding);
+		Assert.DoesNotContain(Host.log, l => l.StartsWith("Exception in"));
 	}
 
 	[Fact]
@@ -101,6 +102,7 @@ public class StoryEndTests {
 		Assert.Equal(27, Init.scenario);
 		Assert.True(game.notes[4].activeSelf);
 		Assert.False(Camera.main.GetComponent<RotationMotor>().hand6.activeSelf);
+		Assert.DoesNotContain(Host.log, l => l.StartsWith("Exception in"));
 	}
 
 	// at 27: the lights went out at 22, the fire is out, Robert's last words lie on his desk

@@ -108,5 +108,6 @@ public class StoryMiddleTests {
 		Assert.True(game.widowInstance != null);
 		Transform cam = Camera.main.transform;
 		Assert.True(Vector3.Dot(cam.forward, (game.widowInstance.transform.position - cam.position).normalized) > 0.8f);
+		Assert.DoesNotContain(Host.log, l => l.StartsWith("Exception in"));
 	}
 }
