@@ -183,8 +183,8 @@ trigger_emergency_hallway -0.75 1 -29 2.5 2 1.5";
 		GameObject heldCandle = Child("candle", motor.hand4, 0, 0.1f, 0.1f);
 		Rend(heldCandle);
 		CapsuleCollider candleCap = heldCandle.AddComponent<CapsuleCollider>();   // the thrown candle's own size
-		candleCap.radius = 0.5f;
-		candleCap.height = 2f;
+		candleCap.radius = 0.03f;
+		candleCap.height = 0.2f;
 		GameObject torch = Child("FireTorch", heldCandle, 0, 0.12f, 0);
 		torch.AddComponent<Light>();
 		torch.AddComponent<ParticleSystem>();

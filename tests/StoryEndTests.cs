@@ -80,11 +80,13 @@ public class StoryEndTests {
 		Play.Do("goto trigger_final");
 		Assert.Contains("Throw the candle!", Play.Screen());
 		Assert.True(game.widowInstance != null);
-		Play.Do("turn 60 0");
+		Play.Do("turn 60 0");   // half a turn (3 degrees a unit)
 		Play.Wait(0.5f);
 		Play.Do("click");
 		Play.Wait(1f);
 		Assert.True(game.fireInstance != null);
+		Vector3 flight = game.fireInstance.transform.position - game.transform.position;
+		Assert.True(new Vector2(flight.x, flight.z).magnitude > 1f);   // it flew before it fell
 		Assert.Contains("I need to put this fire out!", Play.Screen());
 		Play.Wait(8f);
 		Assert.True(game.widowInstance == null);   // burned by the fire and gone
