@@ -55,6 +55,17 @@ public static class Play {
 		Commands.Run("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 
+	// walk to a thing, click it and click through its lines
+	public static void PickUp(string name, int lines){
+		Do("goto " + name);
+		Do("click");
+		for(int i = 0; i < lines; i++){
+			Wait(1f);
+			Do("click");
+		}
+		Wait(1f);
+	}
+
 	// what the screen shows now, one drawn thing a line
 	public static string Screen(){
 		return string.Join("\n", Host.screen.Select(d => d.ToString()));

@@ -5,17 +5,6 @@ using Xunit;
 // Issue 6: the story's end, scenarios 21 to 28: warp, candle, fire, extinguisher, exit, the ending
 public class StoryEndTests {
 
-	// walk to a thing, click it and click through its lines
-	static void PickUp(string name, int lines){
-		Play.Do("goto " + name);
-		Play.Do("click");
-		for(int i = 0; i < lines; i++){
-			Play.Wait(1f);
-			Play.Do("click");
-		}
-		Play.Wait(1f);
-	}
-
 	static bool LightsOn(){
 		return GameObject.FindGameObjectsWithTag("dynamic_light").All(l => l.GetComponent<Light>().enabled);
 	}
@@ -35,7 +24,7 @@ public class StoryEndTests {
 		Assert.Equal("haunting_music", Camera.main.audio.clip.name);
 		Assert.True(game.notes[3].activeSelf);
 
-		PickUp("note4", 1);
+		Play.PickUp("note4", 1);
 		Assert.Equal(23, Init.scenario);
 		Assert.Contains("Picked up Note from Robert #3", Play.Screen());
 		Assert.NotNull(GameObject.Find("bar_stool_moveable").GetComponent<EnvironmentExplosiveForce>());
@@ -51,7 +40,7 @@ public class StoryEndTests {
 		Assert.Equal(24, Init.scenario);
 		Assert.Contains("Picked up Candle\nThrowable when lit (\"LMB\")", Play.Screen());
 
-		PickUp(game.zippos.Single(z => z.activeSelf).name, 2);
+		Play.PickUp(game.zippos.Single(z => z.activeSelf).name, 2);
 		Assert.Equal(25, Init.scenario);
 		Assert.Contains(Init.inventoryItemsType.ZIPPO, game.inventoryItems);
 
@@ -92,7 +81,7 @@ public class StoryEndTests {
 		Assert.True(game.widowInstance == null);   // burned by the fire and gone
 		Play.Do("click");
 
-		PickUp("fire_extinguisher1", 1);
+		Play.PickUp("fire_extinguisher1", 1);
 		Assert.Equal(26, Init.scenario);
 		Assert.True(Camera.main.GetComponent<RotationMotor>().hand6.activeSelf);
 		// aim at the fire, not dead centre, and hold the button
@@ -150,7 +139,7 @@ public class StoryEndTests {
 	[Fact]
 	public void GoodEndingWithAClue(){
 		AtLastWords(false);
-		PickUp("note6", 1);
+		Play.PickUp("note6", 1);
 		Assert.Equal(1, Init.cluesFound);
 		string ending = LeaveThroughTheExit("ActionCamera2");
 		Assert.Contains("You survived the night and escaped the threat of the black widow.\n...However, you found\n1 of the clues.\nOne question remains: will you be back tomorrow?", ending);

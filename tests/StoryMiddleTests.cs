@@ -5,17 +5,6 @@ using Xunit;
 // Issue 5: the story's middle, scenarios 14 to 21: note 2, flashlight, batteries, emergency key
 public class StoryMiddleTests {
 
-	// walk to a thing, click it and click through its lines
-	static void PickUp(string name, int lines){
-		Play.Do("goto " + name);
-		Play.Do("click");
-		for(int i = 0; i < lines; i++){
-			Play.Wait(1f);
-			Play.Do("click");
-		}
-		Play.Wait(1f);
-	}
-
 	[Fact]
 	public void NoteFlashlightBatteriesKeyThenTheFlashlightDrains(){
 		Play.At(14);
@@ -24,7 +13,7 @@ public class StoryMiddleTests {
 		game.notes[1].SetActive(true);
 		game.notes[1].AddComponent<ObjectPickup>().item = Init.inventoryItemsType.MESSAGE_FROM_ROBERT2;
 
-		PickUp("note2", 1);
+		Play.PickUp("note2", 1);
 		Assert.Equal(15, Init.scenario);
 		Assert.Contains("Picked up Note from Robert #2", Play.Screen());
 		Assert.True(game.flashLight.activeSelf);
@@ -55,14 +44,14 @@ public class StoryMiddleTests {
 		float level = 0f;
 		foreach(GameObject battery in batteries.Take(4)){
 			level += battery.GetComponent<ObjectPickup>().itemName == "Battery (new)" ? 25f : 15f;
-			PickUp(battery.name, 1);
+			Play.PickUp(battery.name, 1);
 		}
 		Assert.Equal(20, Init.scenario);
 		Assert.Equal(4, game.batteries);
 		Assert.Equal(level, game.batteryLevel);
 		Assert.Empty(GameObject.FindGameObjectsWithTag("battery"));
 		Assert.True(game.emergencyKey.activeSelf);
-		PickUp("key2", 1);
+		Play.PickUp("key2", 1);
 		Assert.Equal(21, Init.scenario);
 		Assert.Contains(Init.inventoryItemsType.EMERGENCY_KEY, game.inventoryItems);
 

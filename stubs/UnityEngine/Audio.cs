@@ -32,11 +32,9 @@ namespace UnityEngine {
 			if(Host.time + clip.length > shotsEnd) shotsEnd = Host.time + clip.length;
 			Host.sounds.Add(clip.name);
 		}
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position){ if(clip != null) Host.sounds.Add(clip.name); }
 	}
 
 	public class AudioListener : Behaviour {
 		public static float volume = 1f;
-		public static bool pause;
 	}
 }

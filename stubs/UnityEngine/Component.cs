@@ -58,7 +58,6 @@ namespace UnityEngine {
 	}
 
 	public class MonoBehaviour : Behaviour {
-		public bool useGUILayout = true;
 		internal bool started, awoken;
 		internal List<Coroutine> routines = new List<Coroutine>();
 		List<Invoker> invokes = new List<Invoker>();
@@ -103,7 +102,6 @@ namespace UnityEngine {
 		public void InvokeRepeating(string methodName, float time, float repeatRate){ invokes.Add(new Invoker{ method = methodName, at = Host.time + time, rate = repeatRate }); }
 		public void CancelInvoke(){ invokes.Clear(); }
 		public void CancelInvoke(string methodName){ invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName){ return invokes.Exists(i => i.method == methodName); }
 
 		internal void RunInvokes(){
 			foreach(Invoker i in invokes.ToArray()){

@@ -75,12 +75,7 @@ namespace UnityEngine {
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options){ scrolls.Push(scroll); scroll = scrollPosition; return scrollPosition; }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options){ return BeginScrollView(scrollPosition, options); }
 		public static void EndScrollView(){ if(scrolls.Count > 0) scroll = scrolls.Pop(); }
-		public static void BeginVertical(params GUILayoutOption[] options){}
-		public static void EndVertical(){}
-		public static void BeginHorizontal(params GUILayoutOption[] options){}
-		public static void EndHorizontal(){}
 		public static void Space(float pixels){ area.z += pixels; }
-		public static void FlexibleSpace(){}
 
 		public static void Label(string text, params GUILayoutOption[] options){ Label(text, GUI.skin.label, options); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options){
@@ -94,7 +89,6 @@ namespace UnityEngine {
 
 		public static GUILayoutOption Width(float width){ return new GUILayoutOption("width", width); }
 		public static GUILayoutOption Height(float height){ return new GUILayoutOption("height", height); }
-		public static GUILayoutOption ExpandWidth(bool expand){ return new GUILayoutOption("expandwidth", expand); }
 		public static GUILayoutOption ExpandHeight(bool expand){ return new GUILayoutOption("expandheight", expand); }
 	}
 
@@ -125,7 +119,6 @@ namespace UnityEngine {
 			foreach(string l in lines) if(l.Length > w) w = l.Length;
 			return new Vector2(8f * w, 16f * lines.Length);
 		}
-		public float CalcHeight(GUIContent content, float width){ return CalcSize(content).y; }
 	}
 
 	public class GUISkin : ScriptableObject {

@@ -16,9 +16,6 @@ namespace UnityEngine {
 		public static bool GetMouseButtonDown(int button){ return mDown[button]; }
 		public static bool GetMouseButtonUp(int button){ return mUp[button]; }
 		public static float GetAxis(string axisName){ float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
-		public static float GetAxisRaw(string axisName){ return GetAxis(axisName); }
-		public static bool anyKey { get { return held.Count > 0 || mHeld[0] || mHeld[1] || mHeld[2]; } }
-		public static bool anyKeyDown { get { return down.Count > 0 || mDown[0] || mDown[1] || mDown[2]; } }
 
 		// host side
 		internal static void BeginFrame(){ down.Clear(); up.Clear(); inputString = ""; for(int i = 0; i < 3; i++) mDown[i] = mUp[i] = false; }
@@ -46,9 +43,7 @@ namespace UnityEngine {
 		public EventType type = EventType.Repaint;
 		public Vector2 mousePosition;
 		public int button;
-		public KeyCode keyCode;
 		public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp; } }
-		public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
 		public void Use(){ type = EventType.Used; }
 		internal static Event Make(){
 			var e = new Event{ mousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y) };

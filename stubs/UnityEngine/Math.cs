@@ -147,14 +147,6 @@ namespace UnityEngine {
 			return Norm(q);
 		}
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t){
-			t = Mathf.Clamp01(t);
-			float d = Dot(a, b);
-			if(d < 0){ b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-			if(d > 0.9995f) return Lerp(a, b, t);
-			float th = Mathf.Acos(d), s = Mathf.Sin(th), wa = Mathf.Sin((1 - t) * th) / s, wb = Mathf.Sin(t * th) / s;
-			return Norm(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-		}
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t){
 			t = Mathf.Clamp01(t);
 			if(Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
@@ -172,12 +164,6 @@ namespace UnityEngine {
 		public Vector3 MultiplyPoint3x4(Vector3 v){
 			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z + m03, m10 * v.x + m11 * v.y + m12 * v.z + m13, m20 * v.x + m21 * v.y + m22 * v.z + m23);
 		}
-		public Vector3 MultiplyPoint(Vector3 v){
-			Vector3 r = MultiplyPoint3x4(v);
-			float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-			return w == 0 || w == 1 ? r : r / w;
-		}
-		public Vector3 MultiplyVector(Vector3 v){ return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z); }
 	}
 
 	public struct Color {
@@ -191,7 +177,6 @@ namespace UnityEngine {
 		public static Color green { get { return new Color(0, 1, 0, 1); } }
 		public static Color blue { get { return new Color(0, 0, 1, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
 		public static Color Lerp(Color a, Color b, float t){ t = Mathf.Clamp01(t); return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t); }
 		public static Color operator +(Color x, Color y){ return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
 		public static Color operator *(Color x, Color y){ return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
@@ -205,10 +190,6 @@ namespace UnityEngine {
 	public struct Rect {
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height){ this.x = x; this.y = y; this.width = width; this.height = height; }
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
 		public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
 		public bool Contains(Vector2 point){ return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height; }
 		public override string ToString(){ return "(x:" + Vector2.F(x) + ", y:" + Vector2.F(y) + ", width:" + Vector2.F(width) + ", height:" + Vector2.F(height) + ")"; }
@@ -238,17 +219,11 @@ namespace UnityEngine {
 		public static float Clamp01(float v){ return v < 0 ? 0 : v > 1 ? 1 : v; }
 		public static float Lerp(float a, float b, float t){ return a + (b - a) * Clamp01(t); }
 		public static float MoveTowards(float current, float target, float maxDelta){ return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta; }
-		public static bool Approximately(float a, float b){ return Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8); }
 		public static float Round(float f){ return (float)System.Math.Round(f); }
 		public static int RoundToInt(float f){ return (int)System.Math.Round(f); }
 		public static float Floor(float f){ return (float)System.Math.Floor(f); }
-		public static int FloorToInt(float f){ return (int)System.Math.Floor(f); }
-		public static float Ceil(float f){ return (float)System.Math.Ceiling(f); }
-		public static int CeilToInt(float f){ return (int)System.Math.Ceiling(f); }
 		public static float Sign(float f){ return f >= 0 ? 1f : -1f; }
-		public static float SmoothStep(float from, float to, float t){ t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
 		public static float Repeat(float t, float length){ return t - Floor(t / length) * length; }
-		public static float PingPong(float t, float length){ t = Repeat(t, length * 2f); return length - Abs(t - length); }
 	}
 
 	public static class Random {

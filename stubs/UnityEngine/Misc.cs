@@ -5,22 +5,16 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time { get { return (float)Host.time; } }
 		public static float deltaTime { get { return Host.frameTime; } }
-		public static float realtimeSinceStartup { get { return (float)Host.time; } }
-		public static int frameCount { get { return Host.frame; } }
-		public static float timeScale = 1f;
 	}
 
 	public static class Screen {
 		public static int width = 1024, height = 768;
-		public static bool lockCursor, showCursor = true, fullScreen;
-		public static void SetResolution(int w, int h, bool full){ width = w; height = h; fullScreen = full; }
+		public static bool lockCursor, showCursor = true;
 	}
 
 	public static class Application {
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static int targetFrameRate = -1;
-		public static string loadedLevelName { get { return Host.loadedScene; } }
 		// at the end of the frame, through the scene the host registered
 		public static void LoadLevel(string name){ Host.pendingLevel = name; }
 		public static void Quit(){ Host.quit = true; }
@@ -29,10 +23,7 @@ namespace UnityEngine {
 
 	public static class Debug {
 		public static void Log(object message){ Host.Log(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message){ Host.Log("Warning: " + message); }
-		public static void LogError(object message){ Host.Log("Error: " + message); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f){}
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f){}
 	}
 
 	public class Camera : Behaviour {
@@ -61,9 +52,6 @@ namespace UnityEngine {
 		}
 		// a new array each time (the renderer's own materials in it)
 		public Material[] materials { get { return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
-		public bool isVisible { get { return enabled; } }
 		internal bool seen; // in Camera.main's view (Host sends OnBecameVisible/OnBecameInvisible on change)
 		// a clone gets its own materials
 		internal override void Cloned(){ for(int i = 0; i < mats.Length; i++) if(mats[i] != null) mats[i] = new Material(mats[i]); }
@@ -74,21 +62,16 @@ namespace UnityEngine {
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Shader shader;
-		Dictionary<string, object> props = new Dictionary<string, object>();
 		public Material(){ name = "Default-Diffuse"; shader = Shader.Find("Diffuse"); }
 		public Material(Shader shader){ name = ""; this.shader = shader; }
 		public Material(Material source){
 			name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader;
-			props = new Dictionary<string, object>(source.props);
 		}
-		public bool HasProperty(string propertyName){ return propertyName == "_Color" || propertyName == "_MainTex" || props.ContainsKey(propertyName); }
-		public Color GetColor(string n){ object v; return n == "_Color" ? color : props.TryGetValue(n, out v) ? (Color)v : Color.black; }
-		public void SetColor(string n, Color c){ if(n == "_Color") color = c; else props[n] = c; }
+		public bool HasProperty(string propertyName){ return propertyName == "_Color" || propertyName == "_MainTex"; }
 	}
 
 	public class Shader : Object {
 		static Dictionary<string, Shader> all = new Dictionary<string, Shader>();
-		public bool isSupported { get { return true; } }
 		public static Shader Find(string name){
 			Shader s;
 			if(!all.TryGetValue(name, out s)) all[name] = s = new Shader{ name = name };
@@ -103,13 +86,11 @@ namespace UnityEngine {
 	public class Texture2D : Texture {
 		// host side: a blank texture (name settable)
 		public Texture2D(int width, int height){ this.width = width; this.height = height; name = ""; }
-		public void SetPixel(int x, int y, Color color){}
 		public void Apply(){}
 	}
 
 	public class ParticleEmitter : Component {
 		public bool emit = true, enabled = true;
-		public void Emit(){}
 	}
 
 	public class ParticleSystem : Component {

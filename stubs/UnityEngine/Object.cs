@@ -11,7 +11,6 @@ namespace UnityEngine {
 		readonly int id = ++ids;
 
 		public virtual string name { get; set; }
-		public int GetInstanceID(){ return id; }
 		public override string ToString(){ return name + " (" + GetType().FullName + ")"; }
 
 		// a destroyed object equals null and converts to false
@@ -30,7 +29,6 @@ namespace UnityEngine {
 		// deferred to the end of the frame (or t seconds later)
 		public static void Destroy(Object obj){ Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t){ if(Alive(obj)) Host.Doom(obj, t); }
-		public static void DestroyImmediate(Object obj){ if(Alive(obj)) DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj){
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
 			if(!ReferenceEquals(go, null)) go.transform.root.gameObject.keep = true;

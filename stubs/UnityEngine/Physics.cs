@@ -53,7 +53,6 @@ namespace UnityEngine {
 
 	public class CharacterController : Collider {
 		public float radius = 0.5f, height = 2f;
-		public bool isGrounded = true;
 		internal override Vector3 Size { get { return new Vector3(radius * 2, height, radius * 2); } }
 		// moves its object (no collision)
 		public CollisionFlags Move(Vector3 motion){
@@ -61,7 +60,6 @@ namespace UnityEngine {
 			transform.position += motion;
 			return CollisionFlags.None;
 		}
-		public bool SimpleMove(Vector3 speed){ Move(speed * Time.deltaTime); return true; }
 	}
 
 	public class Rigidbody : Component {
@@ -70,7 +68,6 @@ namespace UnityEngine {
 		public float mass = 1f, drag, angularDrag = 0.05f;
 		internal List<Collider> contacts = new List<Collider>();
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public void AddForce(Vector3 force){ velocity += force / mass; }
 		// velocity away from the point: the force for one physics step (0.02 s), falling off linearly to nothing at the radius
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius){ AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier){

@@ -18,7 +18,6 @@ namespace UnityEngine {
 		public static string GetString(string key){ return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue){ object v; return All.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key){ return All.ContainsKey(key); }
-		public static void DeleteKey(string key){ All.Remove(key); }
 		public static void DeleteAll(){ All.Clear(); }
 
 		// one line per key: type, key, value (tab separated, escaped)

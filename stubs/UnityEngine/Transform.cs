@@ -27,8 +27,6 @@ namespace UnityEngine {
 		static float Div(float a, float b){ return b == 0 ? a : a / b; }
 
 		public Transform root { get { Transform t = this; while(!ReferenceEquals(t.p, null)) t = t.p; return t; } }
-		public int childCount { get { return kids.Count; } }
-		public Transform GetChild(int index){ return kids[index]; }
 		public IEnumerator GetEnumerator(){ return kids.ToArray().GetEnumerator(); }
 		public bool IsChildOf(Transform parent){ for(Transform t = this; !ReferenceEquals(t, null); t = t.p) if(ReferenceEquals(t, parent)) return true; return false; }
 
@@ -70,8 +68,6 @@ namespace UnityEngine {
 			Vector3 q = Quaternion.Inverse(localRotation) * (point - localPosition);
 			return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 direction){ return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction){ return Quaternion.Inverse(rotation) * direction; }
 
 		// euler degrees, local space by default
 		public void Rotate(Vector3 eulerAngles){ Rotate(eulerAngles, Space.Self); }

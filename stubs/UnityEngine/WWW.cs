@@ -3,7 +3,7 @@ using System.Net.Http;
 using System.Threading;
 
 namespace UnityEngine {
-	public class WWW : System.IDisposable {
+	public class WWW {
 		internal static int pending;
 		public readonly string url;
 		volatile bool done;
@@ -30,6 +30,5 @@ namespace UnityEngine {
 		// null on success, the message otherwise
 		public string error { get { return done ? err : null; } }
 		public string text { get { return done && err == null ? body : ""; } }
-		public void Dispose(){}
 	}
 }
