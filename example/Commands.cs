@@ -111,7 +111,7 @@ public static class Commands {
 	}
 
 	// walk to a named object (nothing is drawn, so this stands in for walking and looking there):
-	// into a trigger box; before anything else, within arm's reach (the camera 0.75 m off), facing it
+	// into a trigger box; before anything else, within arm's reach (the camera 0.75 m off) and outside its collider, facing it
 	static void Goto(string name){
 		GameObject target = GameObject.Find(name);
 		if(target == null){
@@ -132,6 +132,8 @@ public static class Commands {
 		}else{
 			float dy = cam.position.y - to.y;
 			float reach = Mathf.Sqrt(Mathf.Max(0.75f * 0.75f - dy * dy, 0.3f * 0.3f));
+			// outside its collider (a ray that starts inside a box does not hit it)
+			if(col != null) reach = Mathf.Max(reach, Mathf.Min(col.bounds.extents.x / Mathf.Abs(flat.x), col.bounds.extents.z / Mathf.Abs(flat.z)) + 0.2f);
 			player.position = new Vector3(to.x - flat.x * reach, from.y, to.z - flat.z * reach);
 		}
 		player.eulerAngles = new Vector3(0, Mathf.Atan2(flat.x, flat.z) * Mathf.Rad2Deg, 0);

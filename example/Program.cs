@@ -5,15 +5,16 @@ using System.Threading;
 using UnityEngine;
 
 // The start: the host's part. Loads "splash" (or "titlescreen" with an argument), runs frames at a fixed rate,
-// runs the commands read from standard input, prints what the screen shows when it changes and what the game logs.
+// runs the commands read from standard input, prints what the screen shows when it changes, the sounds as they start and what the game logs.
 public static class Program {
 
 	static string lastScreen = string.Empty;
+	static int soundsPrinted;
 
 	public static void Main(string[] args){
 		Scenes.Register();
 		Host.onLog = line => Console.WriteLine("  log: " + line);
-		Commands.onFrame = PrintScreen;
+		Commands.onFrame = () => { PrintSounds(); PrintScreen(); };
 		Host.LoadScene(args.Length > 0 ? "titlescreen" : "splash");
 
 		// commands come in on their own thread, so frames go on while none is waiting
@@ -46,6 +47,11 @@ public static class Program {
 				Thread.Sleep((int)(Host.frameTime * 1000));
 			}
 		}
+	}
+
+	// the clips that started to sound since the last frame
+	static void PrintSounds(){
+		for(; soundsPrinted < Host.sounds.Count; soundsPrinted++) Console.WriteLine("  sound: " + Host.sounds[soundsPrinted]);
 	}
 
 	// the screen's lines (alpha when below 1), printed when they change

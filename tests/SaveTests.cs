@@ -62,6 +62,7 @@ public class SaveTests {
 		Assert.DoesNotContain("New Game", Play.Screen());
 		Assert.Null(GameObject.Find("PortalCamera"));
 		Assert.False(Init.intro || Init.cutScene || Init.animationSequence || Init.hasContinued);
+		Assert.False(game.audio.isPlaying);   // the title music has stopped
 	}
 
 	[Fact]

@@ -130,6 +130,7 @@ public class StoryEndTests {
 		Play.Wait(24f);
 		Assert.True(Init.canOpenExit && Init.theEnd);
 		string ending = Play.Screen();
+		Assert.StartsWith("[black]", ending);   // the fade lies under the ending's lines
 		Play.Wait(15f);
 		Assert.Equal("Main Camera", Camera.main.name);
 		Assert.Contains("New Game", Play.Screen());

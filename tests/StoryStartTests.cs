@@ -55,17 +55,21 @@ public class StoryStartTests {
 		Assert.Contains("I've had enough coffee for now.", Play.Screen());
 		Play.Wait(4f);
 
-		// 3 to 4: the message on the screen seats the player; Space stands them up; the chair seats them too
+		// 3 to 4: the message on the screen seats the player; Space stands them up, even when both lines
+		// were clicked through before the sit; the chair seats them too
 		Play.Do("goto trigger_computermessage");
+		Play.Wait(0.55f);
+		Assert.Contains("What's this?", Play.Screen());
+		Play.Do("click");
+		Play.Wait(0.1f);
+		Assert.Contains("When did I type this?", Play.Screen());
+		Play.Do("click");
 		Play.Wait(1.5f);
 		Assert.Equal(4, Init.scenario);
-		Read("What's this?");
-		Read("When did I type this?");
-		Play.Wait(1f);
 		Assert.True(player.isSeatedInChair);
 		Play.Do("press Space");
 		Play.Wait(1f);
-		Assert.False(player.isSeatedInChair);
+		Assert.False(player.isSeatedInChair || player.isLookingAt);
 		Play.Do("goto my_chair");
 		Play.Do("click");
 		Play.Wait(1.5f);

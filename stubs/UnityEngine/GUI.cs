@@ -25,7 +25,7 @@ namespace UnityEngine {
 		internal static void Put(string text, Texture tex, Rect r, float alpha){
 			Vector3 a = matrix.MultiplyPoint3x4(new Vector3(r.x, r.y, 0)), b = matrix.MultiplyPoint3x4(new Vector3(r.x + r.width, r.y + r.height, 0));
 			var rect = new Rect(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Abs(b.x - a.x), Mathf.Abs(b.y - a.y));
-			Host.screen.Add(new Drawn{ text = tex == null ? text : null, texture = tex == null ? null : (tex.name ?? ""), rect = rect, alpha = alpha });
+			Host.screen.Add(new Drawn{ text = tex == null ? text : null, texture = tex == null ? null : (tex.name ?? ""), rect = rect, alpha = alpha, depth = depth });
 		}
 		internal static void Text(Rect r, string text, GUIStyle style){
 			if(string.IsNullOrEmpty(text)) return;

@@ -1,6 +1,7 @@
 // Stand-in for Unity's player around the scripts: frame loop, scenes, input queue, screen, log (engine stand-in, host side).
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine {
@@ -8,7 +9,7 @@ namespace UnityEngine {
 	public static class Host {
 		public static float frameTime = 0.05f;                  // game seconds per frame
 		public static string loadedScene;
-		public static List<Drawn> screen = new List<Drawn>();   // what OnGUI drew in the last frame, in draw order
+		public static List<Drawn> screen = new List<Drawn>();   // what OnGUI drew in the last frame, back to front
 		public static List<string> log = new List<string>();    // Debug.Log, print, logged exceptions, missing SendMessage receivers
 		public static System.Action<string> onLog;              // called with each log line as it comes
 		public static List<string> sounds = new List<string>(); // names of the clips that started to sound, in order
@@ -87,6 +88,7 @@ namespace UnityEngine {
 			Event.current = Event.Make();
 			foreach(MonoBehaviour mb in Scripts()) if(Runs(mb)){ GUI.Begin(); Message(mb, "OnGUI", null, false); }
 			GUI.Begin();
+			screen = screen.OrderByDescending(d => d.depth).ToList(); // back to front, as GUI.depth layers it
 			// end of frame
 			foreach(var d in doomed.ToArray()) if(d.Value <= time + 1e-6){ doomed.Remove(d); Unseen(d.Key as GameObject); Object.DestroyNow(d.Key); }
 			if(pendingLevel != null){ string l = pendingLevel; pendingLevel = null; LoadScene(l); }
@@ -228,6 +230,6 @@ namespace UnityEngine {
 		}
 	}
 
-	// host side: one thing OnGUI drew (a label/field text, or a texture by name), its rect in screen pixels after GUI.matrix, and GUI.color.a * the style's alpha
-	public struct Drawn { public string text; public string texture; public Rect rect; public float alpha; public override string ToString(){ return texture != null ? "[" + texture + "]" : text; } }
+	// host side: one thing OnGUI drew (a label/field text, or a texture by name), its rect in screen pixels after GUI.matrix, GUI.color.a * the style's alpha, and GUI.depth
+	public struct Drawn { public string text; public string texture; public Rect rect; public float alpha; public int depth; public override string ToString(){ return texture != null ? "[" + texture + "]" : text; } }
 }

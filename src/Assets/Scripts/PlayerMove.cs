@@ -18,9 +18,9 @@ public class PlayerMove : MonoBehaviour {
 	}
 
 	void Update(){
-		// seated: Space stands up again, unless something holds the view (the terminal takes typed spaces)
+		// seated: Space stands up again, unless a line shows, the terminal is open (it takes typed spaces) or a cut-scene runs
 		if(isSeatedInChair){
-			if(Input.GetKeyUp(KeyCode.Space) && !isLookingAt && !Init.cutScene && !Init.animationSequence)
+			if(Input.GetKeyUp(KeyCode.Space) && initObj.GetComponent<GUIMessage>().messageList.Count == 0 && initObj.GetComponent<GUITerminal>() == null && !Init.cutScene && !Init.animationSequence)
 				StandUp();
 			return;
 		}
@@ -41,5 +41,6 @@ public class PlayerMove : MonoBehaviour {
 	void StandUp(){
 		iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(myLastPosition.x, transform.position.y, myLastPosition.z), "speed", sitSpeed, "easetype", iTween.EaseType.easeInOutCubic));
 		isSeatedInChair = false;
+		isLookingAt = false;
 	}
 }

@@ -27,6 +27,7 @@ public class GUITitleButton : MonoBehaviour {
 			GUITitleScreen.canClick = false;
 			Init.hasLoadedGame = true;
 			StopTitleScreen();
+			GameObject.Find("Main Camera").audio.Stop(); // the title music ends (New Game fades it out)
 			GameObject.Find("Main Camera").GetComponent<Init>().LoadGame();
 		}else if(gameObject.name.IndexOf("quit") >= 0){
 			Application.Quit();
