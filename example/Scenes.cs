@@ -160,7 +160,7 @@ trigger_emergency_hallway -0.75 1 -29 2.5 2 1.5";
 		title.titleScreenBackground = Tex("titleScreenBackground", 1024, 768);
 		title.guiBlackedOut = blackedOut;
 		title.style = Style();
-		title.titleSound = new AudioClip[]{ new AudioClip("title_music", 120f), new AudioClip("title_click", 0.5f), new AudioClip("title_start", 2f) };
+		title.titleSound[0] = new AudioClip("title_music", 120f);
 		cam.AddComponent<LoadURL>();
 		GUIPopupHandler popups = cam.AddComponent<GUIPopupHandler>();
 		popups.guiStylePopup = popupStyle;
@@ -210,7 +210,8 @@ trigger_emergency_hallway -0.75 1 -29 2.5 2 1.5";
 		Make("PortalCamera", 0, 3, 8).AddComponent<Camera>();
 		foreach(string layer in new string[]{ "GUILayer1", "GUILayer2", "GUILayer3", "blackOut" })
 			Make(layer, 0, 0, 0).AddComponent<GUIEffects>();
-		title.buttons = new GameObject[]{ Button("button_newgame", "New Game", 0.78f), Button("button_quit", "Quit", 0.64f) };
+		Button("button_newgame", "New Game", 0.78f);
+		Button("button_quit", "Quit", 0.64f);
 
 		// prefabs: Instantiate's originals, kept out of the running scene
 		title.loadGameButton = Prefab(Button("loadGameButton", "Continue", 0.71f));

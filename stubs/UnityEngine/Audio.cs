@@ -8,8 +8,8 @@ namespace UnityEngine {
 
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public bool loop, mute;
-		public float volume = 1f, pitch = 1f;
+		public bool loop;
+		public float volume = 1f;
 		AudioClip played;
 		bool playing;
 		double start, shotsEnd;
@@ -18,23 +18,18 @@ namespace UnityEngine {
 		public bool isPlaying {
 			get { return (playing && (loop || Host.time < start + played.length - 1e-6)) || Host.time < shotsEnd - 1e-6; }
 		}
-		public float time { get { return playing ? (float)(Host.time - start) : 0f; } }
 		public void Play(){
 			if(clip == null) return;
 			played = clip; playing = true; start = Host.time;
 			Host.sounds.Add(clip.name);
 		}
 		public void Stop(){ playing = false; shotsEnd = 0; }
-		public void Pause(){ playing = false; }
-		public void PlayOneShot(AudioClip clip){ PlayOneShot(clip, 1f); }
-		public void PlayOneShot(AudioClip clip, float volumeScale){
+		public void PlayOneShot(AudioClip clip){
 			if(clip == null) return;
 			if(Host.time + clip.length > shotsEnd) shotsEnd = Host.time + clip.length;
 			Host.sounds.Add(clip.name);
 		}
 	}
 
-	public class AudioListener : Behaviour {
-		public static float volume = 1f;
-	}
+	public class AudioListener : Behaviour {}
 }

@@ -10,7 +10,6 @@ namespace UnityEngine {
 		public Transform transform { get { return gameObject.tr; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public bool CompareTag(string t){ return gameObject.tag == t; }
 		internal virtual void Cloned(){}
 
 		public Component GetComponent(System.Type type){ return gameObject.GetComponent(type); }
@@ -34,8 +33,6 @@ namespace UnityEngine {
 		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 		public ParticleEmitter particleEmitter { get { return gameObject.particleEmitter; } }
 		public Animation animation { get { return gameObject.animation; } }
-		public Camera camera { get { return gameObject.camera; } }
-		public Light light { get { return gameObject.light; } }
 	}
 
 	public class Behaviour : Component {
@@ -45,25 +42,20 @@ namespace UnityEngine {
 			set {
 				if(on == value) return;
 				on = value;
-				if(gameObject.activeInHierarchy && Host.InScene(gameObject)){ if(value) Enabled(); else Disabled(); }
+				if(value && gameObject.activeInHierarchy && Host.InScene(gameObject)) Enabled();
 			}
 		}
-		// the object became active (Awake once, then OnEnable when enabled)
-		internal void Activate(){
-			if(this is MonoBehaviour mb && !mb.awoken){ mb.awoken = true; Host.Message(mb, "Awake", null, false); }
-			if(on && !destroyed) Enabled();
-		}
+		// the object became active (OnEnable when enabled)
+		internal void Activate(){ if(on && !destroyed) Enabled(); }
 		internal virtual void Enabled(){}
-		internal virtual void Disabled(){}
 	}
 
 	public class MonoBehaviour : Behaviour {
-		internal bool started, awoken;
+		internal bool started;
 		internal List<Coroutine> routines = new List<Coroutine>();
 		List<Invoker> invokes = new List<Invoker>();
 
 		internal override void Enabled(){ Host.Message(this, "OnEnable", null, false); }
-		internal override void Disabled(){ Host.Message(this, "OnDisable", null, false); }
 
 		public static void print(object message){ Debug.Log(message); }
 
@@ -89,8 +81,6 @@ namespace UnityEngine {
 			return co;
 		}
 		public void StopCoroutine(string methodName){ foreach(Coroutine c in routines.ToArray()) if(c.method == methodName) c.Stop(); }
-		public void StopCoroutine(IEnumerator routine){ foreach(Coroutine c in routines.ToArray()) if(c.routine == routine) c.Stop(); }
-		public void StopCoroutine(Coroutine routine){ if(routine != null) routine.Stop(); }
 		public void StopAllCoroutines(){ foreach(Coroutine c in routines.ToArray()) c.Stop(); }
 
 		internal void RunCoroutines(){
@@ -101,7 +91,6 @@ namespace UnityEngine {
 		public void Invoke(string methodName, float time){ invokes.Add(new Invoker{ method = methodName, at = Host.time + time, rate = -1 }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate){ invokes.Add(new Invoker{ method = methodName, at = Host.time + time, rate = repeatRate }); }
 		public void CancelInvoke(){ invokes.Clear(); }
-		public void CancelInvoke(string methodName){ invokes.RemoveAll(i => i.method == methodName); }
 
 		internal void RunInvokes(){
 			foreach(Invoker i in invokes.ToArray()){
@@ -123,8 +112,6 @@ namespace UnityEngine {
 		public float seconds;
 		public WaitForSeconds(float seconds){ this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction {}
-	public sealed class WaitForFixedUpdate : YieldInstruction {}
 
 	// a running coroutine; yield it to wait for its end
 	public sealed class Coroutine : YieldInstruction {
@@ -142,7 +129,6 @@ namespace UnityEngine {
 			if(frame >= Host.frame) return false;
 			if(wait is WaitForSeconds) return Host.time >= until - 1e-6;
 			if(wait is WWW w) return w.isDone;
-			if(wait is Coroutine c) return c.done;
 			return true;
 		}
 

@@ -2,22 +2,17 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-
 	public static class GUI {
-		public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
+		public static Color color = Color.white;
 		public static int depth;
-		public static bool enabled = true;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		static GUISkin current, standard = new GUISkin();
 		public static GUISkin skin { get { return current ?? standard; } set { current = value; } }
 
 		// fresh state for each OnGUI
 		internal static void Begin(){
-			color = backgroundColor = contentColor = Color.white;
-			depth = 0; enabled = true; matrix = Matrix4x4.identity; current = null;
+			color = Color.white;
+			depth = 0; matrix = Matrix4x4.identity; current = null;
 			GUILayout.Begin();
 		}
 
@@ -33,26 +28,8 @@ namespace UnityEngine {
 		}
 
 		public static void DrawTexture(Rect position, Texture image){ if(image != null) Put(null, image, position, color.a); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode){ DrawTexture(position, image); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend){ DrawTexture(position, image); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect){ DrawTexture(position, image); }
-		public static void Label(Rect position, string text){ Text(position, text, null); }
 		public static void Label(Rect position, string text, GUIStyle style){ Text(position, text, style); }
-		public static void Label(Rect position, GUIContent content){ Label(position, content, null); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style){ if(content.image != null) DrawTexture(position, content.image); else Text(position, content.text, style); }
-		public static void Label(Rect position, Texture image){ DrawTexture(position, image); }
-		public static void Box(Rect position, string text){ Text(position, text, skin.box); }
-		public static void Box(Rect position, string text, GUIStyle style){ Text(position, text, style); }
-		public static string TextField(Rect position, string text){ return TextField(position, text, skin.textField); }
-		public static string TextField(Rect position, string text, int maxLength){ return TextField(position, text, skin.textField); }
 		public static string TextField(Rect position, string text, GUIStyle style){ Text(position, text, style); return text; }
-		// true in the frame the left button is released over it
-		public static bool Button(Rect position, string text){ return Button(position, text, skin.button); }
-		public static bool Button(Rect position, string text, GUIStyle style){
-			Text(position, text, style);
-			Event e = Event.current;
-			return enabled && e.type == EventType.MouseUp && e.button == 0 && position.Contains(e.mousePosition);
-		}
 	}
 
 	public sealed class GUILayoutOption {
@@ -73,19 +50,15 @@ namespace UnityEngine {
 		public static void BeginArea(Rect screenRect){ areas.Push(area); area = new Vector3(screenRect.x, screenRect.y, 0); }
 		public static void EndArea(){ if(areas.Count > 0) area = areas.Pop(); }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options){ scrolls.Push(scroll); scroll = scrollPosition; return scrollPosition; }
-		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options){ return BeginScrollView(scrollPosition, options); }
 		public static void EndScrollView(){ if(scrolls.Count > 0) scroll = scrolls.Pop(); }
-		public static void Space(float pixels){ area.z += pixels; }
 
-		public static void Label(string text, params GUILayoutOption[] options){ Label(text, GUI.skin.label, options); }
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options){
-			Vector2 size = (style ?? GUI.skin.label).CalcSize(new GUIContent(text));
+		public static void Label(string text, params GUILayoutOption[] options){
+			GUIStyle style = GUI.skin.label;
+			Vector2 size = style.CalcSize(new GUIContent(text));
 			foreach(GUILayoutOption o in options){ if(o.kind == "width") size.x = (float)o.value; if(o.kind == "height") size.y = (float)o.value; }
 			GUI.Label(new Rect(area.x - scroll.x, area.y + area.z - scroll.y, size.x, size.y), text, style);
 			area.z += size.y;
 		}
-		public static void Box(string text, params GUILayoutOption[] options){ Label(text, GUI.skin.box, options); }
-		public static bool Button(string text, params GUILayoutOption[] options){ Label(text, GUI.skin.button, options); return false; }
 
 		public static GUILayoutOption Width(float width){ return new GUILayoutOption("width", width); }
 		public static GUILayoutOption Height(float height){ return new GUILayoutOption("height", height); }
@@ -95,22 +68,11 @@ namespace UnityEngine {
 	[System.Serializable]
 	public class GUIStyleState {
 		public Color textColor = Color.black;
-		public Texture2D background;
 	}
 
 	[System.Serializable]
 	public class GUIStyle {
-		public string name = "";
-		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
-		public int fontSize;
-		public FontStyle fontStyle;
-		public TextAnchor alignment;
-		public bool wordWrap;
-		public GUIStyle(){}
-		public GUIStyle(GUIStyle other){
-			name = other.name; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap;
-			normal = new GUIStyleState{ textColor = other.normal.textColor, background = other.normal.background };
-		}
+		public GUIStyleState normal = new GUIStyleState();
 		// 8 px per character of the longest line, 16 px per line
 		public Vector2 CalcSize(GUIContent content){
 			string t = content == null || content.text == null ? "" : content.text;
@@ -122,15 +84,11 @@ namespace UnityEngine {
 	}
 
 	public class GUISkin : ScriptableObject {
-		public GUIStyle label = White(), textField = White(), box = White(), button = White();
-		static GUIStyle White(){ var s = new GUIStyle(); s.normal.textColor = Color.white; return s; }
+		public GUIStyle label = new GUIStyle{ normal = new GUIStyleState{ textColor = Color.white } };
 	}
 
 	public class GUIContent {
 		public string text = "";
-		public Texture image;
-		public GUIContent(){}
 		public GUIContent(string text){ this.text = text; }
-		public GUIContent(Texture image){ this.image = image; }
 	}
 }

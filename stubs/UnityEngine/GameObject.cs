@@ -11,7 +11,6 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") {}
 		public GameObject(string name){
 			this.name = name;
 			tr = new Transform();
@@ -19,20 +18,17 @@ namespace UnityEngine {
 			components.Add(tr);
 			Host.objects.Add(this);
 		}
-		public GameObject(string name, params System.Type[] components) : this(name){ foreach(System.Type t in components) AddComponent(t); }
 
 		public Transform transform { get { return tr; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return act; } }
 		public bool activeInHierarchy { get { return act && (ReferenceEquals(tr.p, null) || tr.p.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool CompareTag(string t){ return tag == t; }
 
 		public void SetActive(bool value){ if(act != value) Change(() => act = value); }
 		public void SetActiveRecursively(bool value){ Change(() => All(this, value)); }
 		static void All(GameObject g, bool v){ g.act = v; foreach(Transform k in g.tr.kids) All(k.gameObject, v); }
 
-		// OnEnable/OnDisable (and the end of coroutines) for the scripts whose activity changed
+		// OnEnable (and the end of coroutines) for the scripts whose activity changed
 		void Change(System.Action a){
 			var was = new List<KeyValuePair<Behaviour, bool>>();
 			foreach(Behaviour b in GetComponentsInChildren<Behaviour>(true)) was.Add(new KeyValuePair<Behaviour, bool>(b, b.gameObject.activeInHierarchy));
@@ -42,7 +38,6 @@ namespace UnityEngine {
 				bool now = kv.Key.gameObject.activeInHierarchy;
 				if(now && !kv.Value) kv.Key.Activate();
 				else if(!now && kv.Value){
-					if(kv.Key.enabled) kv.Key.Disabled();
 					if(kv.Key is MonoBehaviour mb) mb.StopAllCoroutines();
 				}
 			}
@@ -51,8 +46,7 @@ namespace UnityEngine {
 		// components
 		public Component AddComponent(System.Type type){
 			foreach(RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach(System.Type rt in new System.Type[]{ r.m_Type0, r.m_Type1, r.m_Type2 })
-					if(rt != null && !rt.IsAbstract && GetComponent(rt) == null) AddComponent(rt);
+				if(!r.m_Type0.IsAbstract && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			var c = (Component)System.Activator.CreateInstance(type, true);
 			c.gameObject = this;
 			c.born = Host.frame;
@@ -142,7 +136,5 @@ namespace UnityEngine {
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 	}
 }

@@ -28,12 +28,12 @@ namespace UnityEngine {
 		// scenes
 		public static void RegisterScene(string name, System.Action build){ scenes[name] = build; }
 
-		// at once: destroys the running scene's objects (not DontDestroyOnLoad ones), runs the builder
+		// at once: destroys the running scene's objects, runs the builder
 		public static void LoadScene(string name){
 			System.Action build;
 			if(!scenes.TryGetValue(name, out build)){ Log("Error: Level '" + name + "' couldn't be loaded"); return; }
 			foreach(GameObject go in objects.ToArray())
-				if(!go.destroyed && (object)go.transform.parent == null && !go.keep) Object.DestroyNow(go);
+				if(!go.destroyed && (object)go.transform.parent == null) Object.DestroyNow(go);
 			doomed.Clear();
 			Physics.inside.Clear();
 			pendingLevel = null;
@@ -70,7 +70,6 @@ namespace UnityEngine {
 			}
 			List<MonoBehaviour> all = Scripts();
 			foreach(MonoBehaviour mb in all) if(Runs(mb)) Message(mb, "Update", null, false);
-			foreach(MonoBehaviour mb in all) if(Runs(mb)) Message(mb, "LateUpdate", null, false);
 			// coroutines and Invoke timers
 			foreach(MonoBehaviour mb in all) if(!mb.destroyed){ mb.RunCoroutines(); mb.RunInvokes(); }
 			// animations, physics (audio runs on game time)
@@ -99,16 +98,8 @@ namespace UnityEngine {
 			if(go != null) foreach(Renderer r in go.GetComponentsInChildren<Renderer>()) if(r.seen){ r.seen = false; Send(r.gameObject, "OnBecameInvisible", null, false); }
 		}
 
-		// Step until that much game time has passed
-		public static void Run(float seconds){
-			double end = time + seconds;
-			while(time < end - 1e-6) Step();
-		}
-
 		// input: queued, applied at the start of the next Step
-		public static void KeyDown(KeyCode key){ Queue(1, () => Input.Press(key, true)); }
-		public static void KeyUp(KeyCode key){ Queue(1, () => Input.Press(key, false)); }
-		public static void PressKey(KeyCode key){ KeyDown(key); Queue(2, () => Input.Press(key, false)); }
+		public static void PressKey(KeyCode key){ Queue(1, () => Input.Press(key, true)); Queue(2, () => Input.Press(key, false)); }
 		public static void Type(string text){ Queue(1, () => Input.inputString += text); }
 		public static void MouseDown(int button){ Queue(1, () => Input.Mouse(button, true)); }
 		public static void MouseUp(int button){ Queue(1, () => Input.Mouse(button, false)); }
@@ -128,8 +119,6 @@ namespace UnityEngine {
 		internal static void Log(string line){ log.Add(line); if(onLog != null) onLog(line); }
 
 		internal static void Doom(Object o, float t){ doomed.Add(new KeyValuePair<Object, double>(o, time + t)); }
-
-		internal static System.Action LevelBuilder(string name){ System.Action b; scenes.TryGetValue(name, out b); return b; }
 
 		internal static bool InScene(GameObject go){ return !go.destroyed && !go.transform.root.gameObject.prefab; }
 

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public static class Input {
-		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static HashSet<KeyCode> held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static bool[] mHeld = new bool[3], mDown = new bool[3], mUp = new bool[3];
 		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static string inputString = "";
 		public static Vector3 mousePosition;
 
-		public static bool GetKey(KeyCode key){ return held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key){ return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key){ return up.Contains(key); }
 		public static bool GetMouseButton(int button){ return mHeld[button]; }
 		public static bool GetMouseButtonDown(int button){ return mDown[button]; }
@@ -18,10 +16,10 @@ namespace UnityEngine {
 		public static float GetAxis(string axisName){ float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
 
 		// host side
-		internal static void BeginFrame(){ down.Clear(); up.Clear(); inputString = ""; for(int i = 0; i < 3; i++) mDown[i] = mUp[i] = false; }
+		internal static void BeginFrame(){ up.Clear(); inputString = ""; for(int i = 0; i < 3; i++) mDown[i] = mUp[i] = false; }
 		internal static void Clear(){ BeginFrame(); held.Clear(); axes.Clear(); mousePosition = Vector3.zero; for(int i = 0; i < 3; i++) mHeld[i] = false; Event.current = new Event(); }
 		internal static void Press(KeyCode k, bool d){
-			if(d){ if(held.Add(k)) down.Add(k); }
+			if(d) held.Add(k);
 			else if(held.Remove(k)) up.Add(k);
 		}
 		internal static void Mouse(int b, bool d){
@@ -35,7 +33,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, Used = 12 }
+	public enum EventType { MouseDown = 0, MouseUp = 1, Repaint = 7 }
 
 	// the GUI event of this frame (OnGUI runs once per frame here)
 	public class Event {
@@ -44,7 +42,6 @@ namespace UnityEngine {
 		public Vector2 mousePosition;
 		public int button;
 		public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp; } }
-		public void Use(){ type = EventType.Used; }
 		internal static Event Make(){
 			var e = new Event{ mousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y) };
 			bool d;

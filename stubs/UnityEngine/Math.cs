@@ -6,21 +6,11 @@ namespace UnityEngine {
 		public float x, y;
 		public Vector2(float x, float y){ this.x = x; this.y = y; }
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
-		public static Vector2 one { get { return new Vector2(1, 1); } }
-		public static Vector2 up { get { return new Vector2(0, 1); } }
-		public static Vector2 right { get { return new Vector2(1, 0); } }
 		public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
-		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize(){ this = normalized; }
-		public static float Distance(Vector2 a, Vector2 b){ return (a - b).magnitude; }
-		public static float Dot(Vector2 a, Vector2 b){ return a.x * b.x + a.y * b.y; }
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t){ t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector2 operator +(Vector2 a, Vector2 b){ return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b){ return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a){ return new Vector2(-a.x, -a.y); }
 		public static Vector2 operator *(Vector2 a, float d){ return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a){ return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d){ return new Vector2(a.x / d, a.y / d); }
 		public static bool operator ==(Vector2 a, Vector2 b){ return (a - b).sqrMagnitude < 1e-10f; }
 		public static bool operator !=(Vector2 a, Vector2 b){ return !(a == b); }
@@ -33,11 +23,7 @@ namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
 		public Vector3(float x, float y, float z){ this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y){ this.x = x; this.y = y; z = 0; }
-		public float this[int i]{
-			get { return i == 0 ? x : i == 1 ? y : z; }
-			set { if(i == 0) x = value; else if(i == 1) y = value; else z = value; }
-		}
+		public float this[int i]{ get { return i == 0 ? x : i == 1 ? y : z; } }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
@@ -45,22 +31,15 @@ namespace UnityEngine {
 		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 		public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public Vector3 normalized { get { return Normalize(this); } }
-		public void Normalize(){ this = Normalize(this); }
-		public void Set(float x, float y, float z){ this.x = x; this.y = y; this.z = z; }
 		public static Vector3 Normalize(Vector3 v){ float m = v.magnitude; return m > 1e-5f ? v / m : zero; }
 		public static float Distance(Vector3 a, Vector3 b){ return (a - b).magnitude; }
 		public static float Dot(Vector3 a, Vector3 b){ return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b){ return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale(Vector3 a, Vector3 b){ return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t){ t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float maxDistanceDelta){
-			Vector3 v = b - a; float m = v.magnitude;
-			return m <= maxDistanceDelta || m == 0 ? b : a + v / m * maxDistanceDelta;
-		}
 		public static float Angle(Vector3 from, Vector3 to){
 			float d = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
 			return d < 1e-15f ? 0 : Mathf.Acos(Mathf.Clamp(Dot(from, to) / d, -1, 1)) * Mathf.Rad2Deg;
@@ -147,11 +126,6 @@ namespace UnityEngine {
 			return Norm(q);
 		}
 
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t){
-			t = Mathf.Clamp01(t);
-			if(Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			return Norm(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-		}
 	}
 
 	public struct Matrix4x4 {
@@ -175,39 +149,27 @@ namespace UnityEngine {
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
 		public static Color green { get { return new Color(0, 1, 0, 1); } }
-		public static Color blue { get { return new Color(0, 0, 1, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
-		public static Color Lerp(Color a, Color b, float t){ t = Mathf.Clamp01(t); return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t); }
-		public static Color operator +(Color x, Color y){ return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
-		public static Color operator *(Color x, Color y){ return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
-		public static Color operator *(Color x, float d){ return new Color(x.r * d, x.g * d, x.b * d, x.a * d); }
-		public static Color operator *(float d, Color x){ return x * d; }
-		public static bool operator ==(Color x, Color y){ return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
-		public static bool operator !=(Color x, Color y){ return !(x == y); }
 		public override string ToString(){ return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
 	public struct Rect {
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height){ this.x = x; this.y = y; this.width = width; this.height = height; }
-		public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
 		public bool Contains(Vector2 point){ return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height; }
 		public override string ToString(){ return "(x:" + Vector2.F(x) + ", y:" + Vector2.F(y) + ", width:" + Vector2.F(width) + ", height:" + Vector2.F(height) + ")"; }
 	}
 
 	public static class Mathf {
 		public const float PI = 3.14159274f;
-		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Epsilon = float.Epsilon;
 		public static float Sin(float f){ return (float)System.Math.Sin(f); }
 		public static float Cos(float f){ return (float)System.Math.Cos(f); }
 		public static float Asin(float f){ return (float)System.Math.Asin(f); }
 		public static float Acos(float f){ return (float)System.Math.Acos(f); }
 		public static float Atan2(float y, float x){ return (float)System.Math.Atan2(y, x); }
 		public static float Sqrt(float f){ return (float)System.Math.Sqrt(f); }
-		public static float Pow(float f, float p){ return (float)System.Math.Pow(f, p); }
 		public static float Abs(float f){ return System.Math.Abs(f); }
 		public static int Abs(int v){ return System.Math.Abs(v); }
 		public static float Min(float a, float b){ return a < b ? a : b; }
@@ -218,11 +180,8 @@ namespace UnityEngine {
 		public static int Clamp(int v, int min, int max){ return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v){ return v < 0 ? 0 : v > 1 ? 1 : v; }
 		public static float Lerp(float a, float b, float t){ return a + (b - a) * Clamp01(t); }
-		public static float MoveTowards(float current, float target, float maxDelta){ return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta; }
-		public static float Round(float f){ return (float)System.Math.Round(f); }
 		public static int RoundToInt(float f){ return (int)System.Math.Round(f); }
 		public static float Floor(float f){ return (float)System.Math.Floor(f); }
-		public static float Sign(float f){ return f >= 0 ? 1f : -1f; }
 		public static float Repeat(float t, float length){ return t - Floor(t / length) * length; }
 	}
 
@@ -233,6 +192,5 @@ namespace UnityEngine {
 		// max excluded
 		public static int Range(int min, int max){ return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max){ return min + (float)rng.NextDouble() * (max - min); }
-		public static float value { get { return (float)rng.NextDouble(); } }
 	}
 }

@@ -14,11 +14,9 @@ namespace UnityEngine {
 
 	public static class Application {
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		// at the end of the frame, through the scene the host registered
 		public static void LoadLevel(string name){ Host.pendingLevel = name; }
 		public static void Quit(){ Host.quit = true; }
-		public static void OpenURL(string url){ Host.Log("OpenURL " + url); }
 	}
 
 	public static class Debug {
@@ -27,7 +25,7 @@ namespace UnityEngine {
 	}
 
 	public class Camera : Behaviour {
-		public float fieldOfView = 60f, depth;
+		public float fieldOfView = 60f;
 		// the first enabled Camera on an active object tagged "MainCamera"
 		public static Camera main {
 			get {
@@ -38,10 +36,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Light : Behaviour {
-		public float intensity = 1f, range = 10f, spotAngle = 30f;
-		public Color color = Color.white;
-	}
+	public class Light : Behaviour {}
 
 	public class Renderer : Component {
 		public bool enabled = true;
@@ -63,7 +58,6 @@ namespace UnityEngine {
 		public Texture mainTexture;
 		public Shader shader;
 		public Material(){ name = "Default-Diffuse"; shader = Shader.Find("Diffuse"); }
-		public Material(Shader shader){ name = ""; this.shader = shader; }
 		public Material(Material source){
 			name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader;
 		}
@@ -95,11 +89,7 @@ namespace UnityEngine {
 
 	public class ParticleSystem : Component {
 		public bool enableEmission = true;
-		public float startSize = 1f, emissionRate = 10f;
-		bool playing = true;
-		public bool isPlaying { get { return playing; } }
-		public void Play(){ playing = true; }
-		public void Stop(){ playing = false; }
+		public float startSize = 1f;
 	}
 
 	public static class QualitySettings {
@@ -117,22 +107,15 @@ namespace UnityEngine {
 	public class AnimationEvent {
 		public float time;
 		public string functionName;
-		public string stringParameter;
-		public float floatParameter;
-		public int intParameter;
 	}
 
 	public class AnimationClip : Object {
 		List<AnimationEvent> evs = new List<AnimationEvent>();
-		float len = -1;
 		public AnimationClip(){ name = ""; }
-		public AnimationEvent[] events { get { return evs.ToArray(); } set { evs = new List<AnimationEvent>(value); } }
+		public AnimationEvent[] events { get { return evs.ToArray(); } }
 		public void AddEvent(AnimationEvent evt){ evs.Add(evt); }
-		// settable; by default the time of the last event
-		public float length {
-			get { if(len >= 0) return len; float m = 0; foreach(AnimationEvent e in evs) m = Mathf.Max(m, e.time); return m; }
-			set { len = value; }
-		}
+		// the time of the last event
+		public float length { get { float m = 0; foreach(AnimationEvent e in evs) m = Mathf.Max(m, e.time); return m; } }
 	}
 
 	// plays its clip in game time; each event calls SendMessage(functionName) on the object at its time
@@ -143,7 +126,6 @@ namespace UnityEngine {
 		double start;
 		int next;
 		AnimationEvent[] evs;
-		public bool isPlaying { get { return playing; } }
 		public bool Play(){
 			if(clip == null) return false;
 			playing = true; auto = false; start = Host.time; next = 0;
@@ -152,19 +134,13 @@ namespace UnityEngine {
 			for(int i = 0; i < evs.Length; i++){ int k = 0; for(int j = 1; j < l.Count; j++) if(l[j].time < l[k].time) k = j; evs[i] = l[k]; l.RemoveAt(k); }
 			return true;
 		}
-		public bool Play(string animation){ return Play(); }
-		public void Stop(){ playing = false; }
 		internal override void Enabled(){ auto = true; }
 		internal void Tick(){
 			if(auto){ auto = false; if(playAutomatically && !playing) Play(); }
 			if(!playing) return;
 			double t = Host.time - start;
 			while(playing && next < evs.Length && evs[next].time <= t + 1e-6){
-				AnimationEvent e = evs[next++];
-				if(!string.IsNullOrEmpty(e.stringParameter)) gameObject.SendMessage(e.functionName, e.stringParameter);
-				else if(e.floatParameter != 0) gameObject.SendMessage(e.functionName, e.floatParameter);
-				else if(e.intParameter != 0) gameObject.SendMessage(e.functionName, e.intParameter);
-				else gameObject.SendMessage(e.functionName);
+				gameObject.SendMessage(evs[next++].functionName);
 			}
 			if(playing && next >= evs.Length && t >= clip.length - 1e-6) playing = false;
 		}

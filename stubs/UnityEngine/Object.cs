@@ -6,7 +6,6 @@ using System.Reflection;
 namespace UnityEngine {
 	public class Object {
 		internal bool destroyed;
-		internal bool keep; // DontDestroyOnLoad
 		static int ids;
 		readonly int id = ++ids;
 
@@ -29,17 +28,12 @@ namespace UnityEngine {
 		// deferred to the end of the frame (or t seconds later)
 		public static void Destroy(Object obj){ Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t){ if(Alive(obj)) Host.Doom(obj, t); }
-		public static void DontDestroyOnLoad(Object obj){
-			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-			if(!ReferenceEquals(go, null)) go.transform.root.gameObject.keep = true;
-		}
 
 		internal static void DestroyNow(Object o){
 			if(o.destroyed) return;
 			if(o is GameObject go){
 				foreach(Transform t in go.transform.kids.ToArray()) DestroyNow(t.gameObject);
-				bool act = go.activeInHierarchy && Host.InScene(go);
-				foreach(Component c in go.components.ToArray()) Gone(c, act);
+				foreach(Component c in go.components.ToArray()) Gone(c);
 				go.components.Clear();
 				Transform p = go.transform.parent;
 				if(!ReferenceEquals(p, null)) p.kids.Remove(go.transform);
@@ -47,26 +41,17 @@ namespace UnityEngine {
 				Host.objects.Remove(go);
 			} else if(o is Component c){
 				if(c is Transform) return;
-				Gone(c, c.gameObject.activeInHierarchy && Host.InScene(c.gameObject));
+				Gone(c);
 				c.gameObject.components.Remove(c);
 			} else o.destroyed = true;
 		}
 
-		static void Gone(Component c, bool active){
-			if(c is MonoBehaviour mb){
-				if(active && mb.enabled) Host.Message(mb, "OnDisable", null, false);
-				Host.Message(mb, "OnDestroy", null, false);
-				mb.StopAllCoroutines(); mb.CancelInvoke();
-			}
+		static void Gone(Component c){
+			if(c is MonoBehaviour mb){ mb.StopAllCoroutines(); mb.CancelInvoke(); }
 			c.destroyed = true;
 		}
 
 		// clones a GameObject hierarchy with its components into the running scene
-		public static Object Instantiate(Object original){
-			Transform t = (original as GameObject ?? ((Component)original).gameObject).transform;
-			return Instantiate(original, t.position, t.rotation);
-		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation){
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
@@ -135,32 +120,17 @@ namespace UnityEngine {
 			}
 			return l.ToArray();
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object {
-			Object[] a = FindObjectsOfType(typeof(T));
-			var r = new T[a.Length];
-			for(int i = 0; i < a.Length; i++) r[i] = (T)a[i];
-			return r;
-		}
 	}
 
 	public class ScriptableObject : Object {}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-	public enum Space { World, Self }
-
 	// AddComponent adds these first
 	[System.AttributeUsage(System.AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : System.Attribute {
-		public System.Type m_Type0, m_Type1, m_Type2;
+		public System.Type m_Type0;
 		public RequireComponent(System.Type t){ m_Type0 = t; }
-		public RequireComponent(System.Type t, System.Type t1){ m_Type0 = t; m_Type1 = t1; }
-		public RequireComponent(System.Type t, System.Type t1, System.Type t2){ m_Type0 = t; m_Type1 = t1; m_Type2 = t2; }
 	}
 	[System.AttributeUsage(System.AttributeTargets.Field)] public sealed class SerializeField : System.Attribute {}
-	[System.AttributeUsage(System.AttributeTargets.Field)] public sealed class HideInInspector : System.Attribute {}
-	[System.AttributeUsage(System.AttributeTargets.Field)] public sealed class TooltipAttribute : System.Attribute { public TooltipAttribute(string t){} }
-	[System.AttributeUsage(System.AttributeTargets.Field)] public sealed class RangeAttribute : System.Attribute { public RangeAttribute(float min, float max){} }
-	[System.AttributeUsage(System.AttributeTargets.Class)] public sealed class AddComponentMenu : System.Attribute { public AddComponentMenu(string menu){} }
-	[System.AttributeUsage(System.AttributeTargets.Class)] public sealed class ExecuteInEditMode : System.Attribute {}
 }

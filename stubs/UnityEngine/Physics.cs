@@ -5,7 +5,7 @@ namespace UnityEngine {
 	public struct Bounds {
 		public Vector3 center, extents;
 		public Bounds(Vector3 center, Vector3 size){ this.center = center; extents = size / 2; }
-		public Vector3 size { get { return extents * 2; } set { extents = value / 2; } }
+		public Vector3 size { get { return extents * 2; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 		public bool Contains(Vector3 p){
@@ -36,17 +36,9 @@ namespace UnityEngine {
 		public Vector3 size = Vector3.one;
 		internal override Vector3 Size { get { return size; } }
 	}
-	public class SphereCollider : Collider {
-		public float radius = 0.5f;
-		internal override Vector3 Size { get { return Vector3.one * radius * 2; } }
-	}
 	public class CapsuleCollider : Collider {
 		public float radius = 0.5f, height = 2f;
-		public int direction = 1;
 		internal override Vector3 Size { get { return new Vector3(radius * 2, height, radius * 2); } }
-	}
-	public class MeshCollider : Collider {
-		internal override Vector3 Size { get { return Vector3.one * 0.2f; } }
 	}
 
 	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
@@ -67,7 +59,6 @@ namespace UnityEngine {
 		public bool isKinematic, useGravity = true;
 		public float mass = 1f, drag, angularDrag = 0.05f;
 		internal List<Collider> contacts = new List<Collider>();
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		// velocity away from the point: the force for one physics step (0.02 s), falling off linearly to nothing at the radius
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius){ AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f); }
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier){
@@ -84,15 +75,11 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Collider collider;
-		public Vector3 point, normal;
-		public float distance;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public class Collision {
 		public Collider collider;
-		public Vector3 relativeVelocity;
-		public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
@@ -102,10 +89,6 @@ namespace UnityEngine {
 		internal static HashSet<(Component, Collider)> inside = new HashSet<(Component, Collider)>();
 		internal static Dictionary<Rigidbody, Collider> stand = new Dictionary<Rigidbody, Collider>();
 
-		public static bool Raycast(Vector3 origin, Vector3 direction){ RaycastHit h; return Raycast(origin, direction, out h, Mathf.Infinity, AllLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance){ RaycastHit h; return Raycast(origin, direction, out h, distance, AllLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask){ RaycastHit h; return Raycast(origin, direction, out h, distance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo){ return Raycast(origin, direction, out hitInfo, Mathf.Infinity, AllLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance){ return Raycast(origin, direction, out hitInfo, distance, AllLayers); }
 
 		// nearest enabled, non-trigger collider of an active object on the mask; colliders that hold the origin are skipped
@@ -120,7 +103,7 @@ namespace UnityEngine {
 				float t;
 				if(b.Contains(origin) || !Enter(origin, d, b, out t) || t > best) continue;
 				best = t; found = true;
-				hitInfo = new RaycastHit{ collider = c, point = origin + d * t, distance = t, normal = -d };
+				hitInfo = new RaycastHit{ collider = c };
 			}
 			return found;
 		}
@@ -194,12 +177,11 @@ namespace UnityEngine {
 				}
 				if(hit == null){ rb.transform.position += move; rb.contacts.Clear(); continue; }
 				rb.transform.position += move * Mathf.Max(0, first - 0.001f);
-				Vector3 rel = rb.velocity;
 				rb.velocity = Vector3.zero;
 				if(rb.contacts.Contains(hit)) continue;
 				rb.contacts.Clear(); rb.contacts.Add(hit);
-				Host.Send(rb.gameObject, "OnCollisionEnter", new Collision{ collider = hit, relativeVelocity = rel }, true);
-				Host.Send(hit.gameObject, "OnCollisionEnter", new Collision{ collider = Of(rb), relativeVelocity = -rel }, true);
+				Host.Send(rb.gameObject, "OnCollisionEnter", new Collision{ collider = hit }, true);
+				Host.Send(hit.gameObject, "OnCollisionEnter", new Collision{ collider = Of(rb) }, true);
 			}
 			// triggers: a mover's position comes to be inside a trigger box
 			var movers = new List<Component>();

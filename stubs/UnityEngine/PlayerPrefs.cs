@@ -15,10 +15,8 @@ namespace UnityEngine {
 		public static int GetInt(string key, int defaultValue){ object v; return All.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
 		public static float GetFloat(string key){ return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue){ object v; return All.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
-		public static string GetString(string key){ return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue){ object v; return All.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
+		public static string GetString(string key){ object v; return All.TryGetValue(key, out v) && v is string s ? s : ""; }
 		public static bool HasKey(string key){ return All.ContainsKey(key); }
-		public static void DeleteAll(){ All.Clear(); }
 
 		// one line per key: type, key, value (tab separated, escaped)
 		public static void Save(){

@@ -5,12 +5,10 @@ using System.Threading;
 namespace UnityEngine {
 	public class WWW {
 		internal static int pending;
-		public readonly string url;
 		volatile bool done;
 		string err, body = "";
 
 		public WWW(string url){
-			this.url = url;
 			Interlocked.Increment(ref pending);
 			System.Threading.Tasks.Task.Run(async () => {
 				try {
@@ -26,7 +24,6 @@ namespace UnityEngine {
 			});
 		}
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 		// null on success, the message otherwise
 		public string error { get { return done ? err : null; } }
 		public string text { get { return done && err == null ? body : ""; } }
