@@ -69,7 +69,7 @@ whiteboard_writing whiteboard_writing 0 -8.87 1.5 -9 0.01 0.8 1.8
 phone phone 8 -8.5 0.9 -12.5 0.2 0.1 0.2
 bar_stool_moveable - 0 -5.2 0.4 -10.3 0.4 0.8 0.4
 note1 note1 8 -4.6 0.85 -11.9 0.2 0.01 0.3
-note2 note2 8 -5.6 0.75 -11.5 0.2 0.01 0.3
+note2 note2 8 -5.6 0.65 -11.55 0.2 0.01 0.08
 note4 note4 8 -5.6 0.85 -12.3 0.2 0.01 0.3
 note5 note5 8 -6.2 0.85 -12.4 0.2 0.01 0.3
 flashlight flashlight 8 -4.4 0.85 -12.3 0.25 0.05 0.05
@@ -276,6 +276,7 @@ trigger_emergency_hallway -0.75 1 -29 2.5 2 1.5";
 		drawer.AddComponent<DrawerInstance>();
 		drawer.AddComponent<AudioSource>();
 		drawer.AddComponent<HighlightableObject>();
+		Get("note2").transform.parent = drawer.transform; // note 2 lies in it
 
 		// the kitchen: its doors open together (DoorDetectAndOpen.OpenAll("kitchen"))
 		GameObject kitchen = Make("kitchen", 7, 0, -2);

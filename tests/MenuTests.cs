@@ -78,6 +78,7 @@ public class MenuTests {
 			Play.Do("click New Game");
 			Assert.Contains("[titleScreenBackground]", Play.Screen());
 			Play.Do("click OK");
+			Play.Wait(0.1f);
 			Assert.DoesNotContain("A newer game version", Play.Screen());
 			Play.Do("click New Game");
 			Assert.False(Init.animationSequence);

@@ -80,6 +80,13 @@ public class OfficeTests {
 		Play.Do("click");
 		Play.Wait(1f);
 		Assert.Contains("Who was that on the phone?", Play.Screen());
+		// a ring still sounding when the story leaves the phone's scenarios stops
+		phone.InstantRing(1f);
+		Play.Wait(1.5f);
+		Assert.True(phone.audio.isPlaying);
+		Init.scenario = 25;
+		Play.Wait(0.5f);
+		Assert.False(phone.audio.isPlaying);
 	}
 
 	[Fact]

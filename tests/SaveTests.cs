@@ -51,7 +51,7 @@ public class SaveTests {
 		Init game = Play.Game();
 		Assert.Equal(7, Init.scenario);
 		Assert.Equal(new[]{ Init.inventoryItemsType.ROBERTS_KEY }, game.inventoryItems);
-		Assert.Equal("Robert's key", game.inventoryItemsNames[0]);
+		Assert.Equal(new[]{ "Robert's key" }, game.inventoryItemsNames);
 		Assert.Equal(saved, GameObject.Find("Player").transform.position);
 		Assert.Equal(chair, GameObject.Find("chair_standard_blue_moveable").transform.position);
 		// Robert's door opens without its sound; the whiteboard's writing shows
@@ -99,10 +99,10 @@ public class SaveTests {
 		Assert.Empty(GameObject.FindGameObjectsWithTag("halo"));
 		Assert.Null(Play.Get<SSAOEffect>("Main Camera"));
 		Assert.NotNull(Play.Get<BloomAndLensFlares>("Main Camera"));
-		// the mouse pushed up looks down
+		// the Y axis not inverted: the mouse pushed up looks up
 		Play.Do("click New Game");
 		Play.Wait(20f);
 		Play.Do("turn 0 1");
-		Assert.True(Camera.main.transform.forward.y < -0.01f);
+		Assert.True(Camera.main.transform.forward.y > 0.01f);
 	}
 }

@@ -9,15 +9,29 @@ public class StoryMiddleTests {
 	public void NoteFlashlightBatteriesKeyThenTheFlashlightDrains(){
 		Play.At(14);
 		Init game = Play.Game();
-		// what note 1 left: note 2 by Robert's drawer
+		// what note 1 left: note 2 in Robert's small drawer, which can slide
 		game.notes[1].SetActive(true);
 		game.notes[1].AddComponent<ObjectPickup>().item = Init.inventoryItemsType.MESSAGE_FROM_ROBERT2;
+		GameObject drawer = GameObject.Find("roberts_office_drawer1_drawer_small_left");
+		drawer.tag = "drawer";
 
+		// in the closed drawer it can't be taken; slid out, it can
+		Play.Do("goto note2");
+		Play.Do("click");
+		Play.Wait(1f);
+		Assert.False(game.notes[1].GetComponent<ObjectPickup>().pickUp);
+		Play.Do("goto roberts_office_drawer1_drawer_small_left");
+		Play.Do("click");
+		Play.Wait(2f);
+		Assert.True(drawer.GetComponent<DrawerInstance>().isOpen);
 		Play.PickUp("note2", 1);
 		Assert.Equal(15, Init.scenario);
 		Assert.Contains("Picked up Note from Robert #2", Play.Screen());
 		Assert.True(game.flashLight.activeSelf);
 
+		// eight batteries in the scene: all of them come out
+		Batteries spots = Play.Get<Batteries>("Main Camera");
+		spots.batteries = spots.batteries.Take(8).ToArray();
 		Play.Do("goto flashlight");
 		Play.Do("click");
 		Play.Wait(1f);

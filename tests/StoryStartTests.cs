@@ -108,11 +108,13 @@ public class StoryStartTests {
 		Assert.Equal(9, Init.scenario);
 		Read("Who is he talking about?");
 
-		// 9 to 11: hard knocks, the dripping starts
+		// 9 to 11: hard knocks, the dripping starts (in, out and in again: one knocking)
+		Play.Do("goto trigger_doorknock");
+		Play.Do("move 0 -1 0.3");
 		Play.Do("goto trigger_doorknock");
 		Play.Wait(6f);
 		Assert.Equal(11, Init.scenario);
-		Assert.Contains("knock_hard_three", Host.sounds);
+		Assert.Single(Host.sounds, s => s == "knock_hard_three");
 		Assert.True(GameObject.Find("dripp").audio.isPlaying);
 
 		// 11: the kitchen opens and the balloon is there

@@ -20,13 +20,13 @@ public class WidowTests {
 		return init;
 	}
 
-	// the player turns the view to her face (the mouse's two axes; RotationMotor turns 3 degrees a unit)
+	// the player turns the view to her face (the mouse's two axes; RotationMotor turns 3 degrees a unit; Y inverted by default)
 	static void LookAtHer(Init init){
 		Transform cam = Camera.main.transform;
 		Vector3 d = init.widowInstance.transform.FindChild("widowFace").position - cam.position;
 		float yaw = Delta(cam.eulerAngles.y, Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg);
 		float pitch = Delta(-Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg, cam.eulerAngles.x);
-		Play.Do(string.Format(CultureInfo.InvariantCulture, "turn {0} {1}", yaw / 3f, pitch / 3f));
+		Play.Do(string.Format(CultureInfo.InvariantCulture, "turn {0} {1}", yaw / 3f, -pitch / 3f));
 	}
 
 	static float Delta(float a, float b){ return ((b - a) % 360f + 540f) % 360f - 180f; }
@@ -69,6 +69,8 @@ public class WidowTests {
 		// she reaches the player: game over, the vignette grows, then the title screen
 		Until(() => Play.Screen().Contains("Game over, man."), 20f);
 		Assert.True(Distance(init) <= 2f);
+		Play.Wait(1f);
+		Assert.Single(init.GetComponent<GUINotification>().notifications);
 		Vignetting vignette = init.GetComponent<Vignetting>();
 		Assert.True(vignette.enabled);
 		float intensity = vignette.intensity;
@@ -78,6 +80,15 @@ public class WidowTests {
 		Assert.True(GameObject.Find("widow") == null);
 		Assert.DoesNotContain("Game over, man.", Play.Screen());
 		Assert.Equal(0, Init.scenario);
+	}
+
+	[Fact]
+	public void BeforeHerTimeTheRadioPlaysItsSongAlone(){
+		Play.At(14);
+		Init init = Play.Game();
+		Until(() => Host.sounds.Contains("radio_song"), 25f);
+		Assert.True(Play.Get<EnvironmentRadio>("radio").isPlayingSong);
+		Assert.True(init.widowInstance == null);
 	}
 
 	[Fact]
@@ -137,6 +148,7 @@ public class WidowTests {
 		Until(() => Distance(init) <= 2f, 15f);
 		Play.Wait(3f);
 		Assert.True(Distance(init) <= 2f);
+		Assert.True(init.widowInstance.GetComponent<WidowBehavior>().waypoints.Count < 20);   // she wanders, one waypoint at a time
 		Assert.DoesNotContain("Game over, man.", Play.Screen());
 		Assert.False(init.GetComponent<Vignetting>().enabled);
 

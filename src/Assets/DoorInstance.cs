@@ -101,7 +101,7 @@ public class DoorInstance : MonoBehaviour {
 		if(Init.scenario == 4){
 			if(this.gameObject.name == "door_bathroom"){
 				if(!(isOpen) && !(newEvent)){
-					StartCoroutine(SelfOpenDoor(true));
+					StartCoroutine("SelfOpenDoor", true);
 					newEvent = true;
 				}
 			}

@@ -292,7 +292,7 @@ public class GUITerminal : MonoBehaviour {
 							if(idx != null) {
 								thisDirectory = idx;
 								upDirectory = thisDirectory.parentFolder;
-								treeDirectory = treeDirectory.Substring(0, treeDirectory.LastIndexOf('/'));
+								treeDirectory = treeDirectory.Substring(0, Math.Max(1, treeDirectory.LastIndexOf('/')));
 							}
 						}						
 						else {
@@ -302,7 +302,7 @@ public class GUITerminal : MonoBehaviour {
 							}
 							if(dirSteps.Length == 0) {
 								idx = directoryList.Find(delegate(Directory Directory) {
-									return Directory.directoryName.IndexOf(dir) > -1;
+									return Directory.directoryName == dir;
 								});
 								if(idx != null && idx.parentFolder == currentDirectory && idx.isHidden == false) {
 									upDirectory = currentDirectory;
@@ -334,7 +334,7 @@ public class GUITerminal : MonoBehaviour {
 											if(idx != null) {
 												thisDirectory = idx;
 												upDirectory = thisDirectory.parentFolder;
-												treeDirectory = treeDirectory.Substring(0, treeDirectory.LastIndexOf('/'));
+												treeDirectory = treeDirectory.Substring(0, Math.Max(1, treeDirectory.LastIndexOf('/')));
 											}
 										}
 										else {
@@ -345,7 +345,7 @@ public class GUITerminal : MonoBehaviour {
 									}
 									else {
 										idx = directoryList.Find(delegate(Directory Directory) {
-											return Directory.directoryName.IndexOf(dirSteps[i]) > -1;
+											return Directory.directoryName == dirSteps[i];
 										});
 										if(idx != null && idx != thisDirectory && idx.parentFolder == currentDirectory && idx.isHidden == false) {
 											upDirectory = currentDirectory;
@@ -382,7 +382,7 @@ public class GUITerminal : MonoBehaviour {
 						try {
 							if(dirSteps.Length == 1) {
 								idx = directoryList.Find(delegate(Directory Directory) {
-									return Directory.directoryName.IndexOf(param) > -1;
+									return Directory.directoryName == param;
 								});
 								if(idx == null || idx.isHidden == true) {
 									error = true;
@@ -392,7 +392,7 @@ public class GUITerminal : MonoBehaviour {
 								Directory returnIdx = null;
 								for(int i = 0; i < dirSteps.Length; i ++) {
 									returnIdx = directoryList.Find(delegate(Directory Directory) {
-										return Directory.directoryName.IndexOf(dirSteps[i]) > -1;
+										return Directory.directoryName == dirSteps[i];
 									});
 									if(i >= 1) {
 										if(returnIdx.parentFolder != dirSteps[i-1] && returnIdx.parentFolder != currentDirectory || returnIdx.isHidden == true) {
@@ -400,7 +400,7 @@ public class GUITerminal : MonoBehaviour {
 										}
 										else {
 											idx = directoryList.Find(delegate(Directory Directory) {
-												return Directory.directoryName.IndexOf(dirSteps[dirSteps.Length - 1]) > -1;
+												return Directory.directoryName == dirSteps[dirSteps.Length - 1];
 											});
 										}
 									}

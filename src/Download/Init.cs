@@ -380,8 +380,8 @@ public class Init : MonoBehaviour{
 		Camera.main.GetComponent<GUIMessage>().NewMessages(msg,evt,eventIndex,obj,action);
 	}
 
+	private bool triggerOnce;
 	public void GameOver(){
-		bool triggerOnce = false;
 		Vignetting vignetteObj = this.GetComponent<Vignetting>();
 		if(!triggerOnce){
 			this.GetComponent<GUINotification>().NewNotification(new string[]{"Game over, man."});
@@ -494,14 +494,18 @@ public class Init : MonoBehaviour{
 	}
 
 	public void SpawnWidow(bool random,Vector3 pos){
-		if(this.widowInstance!=null)
+		if(this.widowInstance!=null){
 			Destroy(this.widowInstance);
+			this.widowInstance = null;
+		}
 		if(random){
 			if(this.widowAppear && this.widowInstance==null)
 				this.widowInstance = Instantiate(this.widowObject,this.spawnPoints[Random.Range(0,this.spawnPoints.Length)].transform.position,Quaternion.identity) as GameObject;
 		}else{
 			this.widowInstance = Instantiate(this.widowObject,pos,Quaternion.identity) as GameObject;
 		}
+		if(this.widowInstance==null)
+			return;
 		this.widowInstance.gameObject.name = "widow";
 		this.widowInstance.GetComponent<WidowBehavior>().targetTransform = GameObject.Find("Player").transform;
 	}
@@ -603,7 +607,7 @@ public class Init : MonoBehaviour{
 	}
 	
 	public void ActivateZippo(){
-		int id = Random.Range(0, this.zippos.Length-1);
+		int id = Random.Range(0, this.zippos.Length);
 		this.zippos[id].gameObject.SetActive(true);
 		this.zippos[id].gameObject.AddComponent<ObjectPickup>().itemName = "Zippo lighter";
 		this.zippos[id].gameObject.GetComponent<ObjectPickup>().item = inventoryItemsType.ZIPPO;
@@ -792,6 +796,8 @@ public class Init : MonoBehaviour{
 		foreach(string item in tmpInventoryNames){
 			inventoryItemsNames.Add(item);
 		}
+		//the saved list ends with a separator:
+		inventoryItemsNames.RemoveAt(inventoryItemsNames.Count-1);
 		
 		//Disable enable visuals:
 		if(Init.scenario==4){

@@ -55,8 +55,8 @@ public class GUIPopup : MonoBehaviour {
 						// set the selected tag
 						selected = 0;
 						
-						// and if the left mouse button is pressed here
-						if(e.button == 0 && e.isMouse)
+						// and if the left mouse button is released here
+						if(e.button == 0 && e.type == EventType.MouseUp)
 						{
 							// Does the method in separate script, this script doesn't control any actions when pressing buttons.
 							reciever.SendMessage(methods[selected], SendMessageOptions.RequireReceiver);
@@ -81,7 +81,7 @@ public class GUIPopup : MonoBehaviour {
 
 					if(optionsOver[0] || optionsOver[1])
 					{
-						if(e.button == 0 && e.isMouse)
+						if(e.button == 0 && e.type == EventType.MouseUp)
 						{
 							reciever.SendMessage(methods[selected], SendMessageOptions.RequireReceiver);
 						}
@@ -111,7 +111,7 @@ public class GUIPopup : MonoBehaviour {
 
 					if(optionsOver[0] || optionsOver[1] || optionsOver[2])
 					{
-						if(e.button == 0 && e.isMouse)
+						if(e.button == 0 && e.type == EventType.MouseUp)
 						{
 							reciever.SendMessage(methods[selected], SendMessageOptions.RequireReceiver);
 						}

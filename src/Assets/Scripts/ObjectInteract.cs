@@ -30,7 +30,7 @@ public class ObjectInteract : MonoBehaviour {
 	{
         // only the editor can do this for troubleshooting
         if (Application.isEditor){
-            Debug.DrawRay(transform.position, Vector3.forward * rayCastHitObject, Color.red);
+            Debug.DrawRay(transform.position, transform.forward * rayCastHitObject, Color.red);
         }
 
         RaycastHit hit;
@@ -43,12 +43,12 @@ public class ObjectInteract : MonoBehaviour {
                 // only the editor can do this for troubleshooting
                 if (Application.isEditor)
                 {
-                    Debug.DrawRay(transform.position, Vector3.forward * rayCastHitObject, Color.green);
+                    Debug.DrawRay(transform.position, transform.forward * rayCastHitObject, Color.green);
                 }
 
-                if (transform.parent.GetComponent<DrawerInstance>())
+                if (hit.collider.transform.parent && hit.collider.transform.parent.GetComponent<DrawerInstance>())
                 {
-                    if (transform.parent.GetComponent<DrawerInstance>().isOpen)
+                    if (hit.collider.transform.parent.GetComponent<DrawerInstance>().isOpen)
                     {
                         targetHit = true;
                         target = hit.collider.transform;
@@ -58,9 +58,9 @@ public class ObjectInteract : MonoBehaviour {
                         targetHit = false;
                     }
                 }
-                else if (transform.parent.GetComponent<DoorInstance>())
+                else if (hit.collider.transform.parent && hit.collider.transform.parent.GetComponent<DoorInstance>())
                 {
-                    if (transform.parent.GetComponent<DoorInstance>().isOpen)
+                    if (hit.collider.transform.parent.GetComponent<DoorInstance>().isOpen)
                     {
                         targetHit = true;
                         target = hit.collider.transform;

@@ -21,9 +21,9 @@ public class ObjectMaterial : MonoBehaviour {
     {
         action = onComplete;
 
-        for (int i = 0; i < renderer.materials.Length; i++)
+        for (int i = 0; i < transform.root.gameObject.renderer.materials.Length; i++)
         {
-            if (renderer.material.HasProperty("_Color"))
+            if (transform.root.gameObject.renderer.materials[i].HasProperty("_Color"))
             {
                 //make room for a fade (handle transparency keyword)
                 transform.root.gameObject.renderer.materials[i].shader = Shader.Find("Transparent/Diffuse");

@@ -30,7 +30,7 @@ public class RotationMotor : MonoBehaviour {
 
 		// Mouse X turns the player, Mouse Y tilts the camera
 		transform.parent.Rotate(new Vector3(0f, Input.GetAxis("Mouse X") * sensitivity, 0f));
-		float invert = Init.invertYAxis == 1 ? 1f : -1f;
+		float invert = Init.invertYAxis == 1 ? -1f : 1f;
 		float newY = Mathf.Clamp(rotationY + Input.GetAxis("Mouse Y") * sensitivity * invert, minimumY, maximumY);
 		transform.Rotate(new Vector3(rotationY - newY, 0f, 0f));
 		rotationY = newY;

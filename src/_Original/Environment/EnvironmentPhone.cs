@@ -52,8 +52,8 @@ public class EnvironmentPhone : MonoBehaviour {
 		else if(!stop)
 		{
 			stop = true;
-			StopRing(0);
 			StopAllCoroutines();
+			StartCoroutine(StopRing(0));
 		}
 	}
 	

@@ -59,6 +59,12 @@ public class EnvironmentRadio : MonoBehaviour {
 			Camera.main.GetComponent<Init>().widowAppear = true;
 			Camera.main.GetComponent<Init>().SpawnWidow(true, new Vector3(0,0,0));
 		}
+		// Before the widow's time, the song alone
+		else if(Init.scenario == 9 || (Init.scenario > 12 && Init.scenario < 16))
+		{
+			audio.Play();
+			isPlayingSong = true;
+		}
 		
 		if(canStopSong)
 		{

@@ -45,9 +45,8 @@ public class EnvironmentThrobbingLight : MonoBehaviour {
 						break;
 				}
 			}
-			
-			canThrob = true;
 		}
+		canThrob = true;
 	}
 	
 	public static void ThrobLight(GameObject obj1, GameObject obj2, bool lightOn)

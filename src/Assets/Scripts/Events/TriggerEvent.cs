@@ -124,8 +124,9 @@ public class TriggerEvent : MonoBehaviour
 			#endregion
 			#region scenario 3 -- approach main door; move to 4
 			case 3:
-				if(gameObject.name.IndexOf("trigger_computermessage") >= 0 && Vector3.Distance(Camera.main.transform.position, transform.position) <= 2)
+				if(gameObject.name.IndexOf("trigger_computermessage") >= 0 && Vector3.Distance(Camera.main.transform.position, transform.position) <= 2 && !coRoutineIsRunning)
 				{	
+					coRoutineIsRunning = true;
 					iTween.MoveTo(Camera.main.GetComponent<RotationMotor>().hand,
 					          iTween.Hash("position", new Vector3(Camera.main.GetComponent<RotationMotor>().hand.transform.localPosition.x,
 					                                              Camera.main.GetComponent<RotationMotor>().hand.transform.localPosition.y - .18f,
@@ -182,8 +183,9 @@ public class TriggerEvent : MonoBehaviour
 			#endregion
 			#region scenario 7 -- two door knocks; move to 8
 			case 6:
-				if(gameObject.name.IndexOf("trigger_doorknock") >= 0 && Vector3.Distance(Camera.main.transform.position, transform.position) <= 2)
+				if(gameObject.name.IndexOf("trigger_doorknock") >= 0 && Vector3.Distance(Camera.main.transform.position, transform.position) <= 2 && !coRoutineIsRunning)
 				{
+					coRoutineIsRunning = true;
 					StartCoroutine(TimedEvent(1.0f, "doorknock_light_single", false, true));
 				}
 				break;
@@ -204,8 +206,9 @@ public class TriggerEvent : MonoBehaviour
 			#endregion
 			#region scenario 10 -- door knocks then break; move to 11
 			case 9:
-				if(gameObject.name.IndexOf("trigger_doorknock") >= 0)
+				if(gameObject.name.IndexOf("trigger_doorknock") >= 0 && !coRoutineIsRunning)
 				{
+					coRoutineIsRunning = true;
 					StartCoroutine(TimedEvent(1.0f, "doorknock_hard_single", false, true));
 					
 					GameObject.Find("dripp").audio.Play();
@@ -313,7 +316,7 @@ public class TriggerEvent : MonoBehaviour
 						GameObject.FindGameObjectWithTag("phone").GetComponent<EnvironmentPhone>().InstantRing(Random.Range(5,10));
 						
 						temp = GameObject.FindGameObjectWithTag("Player");
-						temp.transform.Rotate(new Vector3(temp.transform.rotation.x, 270, temp.transform.rotation.z));
+						temp.transform.eulerAngles = new Vector3(temp.transform.eulerAngles.x, 270, temp.transform.eulerAngles.z);
 						StartCoroutine(TimedEvent(3.5f, "lungeChair", false, false));
 					}
 					
@@ -354,6 +357,7 @@ public class TriggerEvent : MonoBehaviour
 	IEnumerator TimedEvent(float wait, string action, bool nextScenario, bool incScenario)
 	{
 		yield return new WaitForSeconds(wait);
+		coRoutineIsRunning = false;
 		InvokedAction(action);
 		if(incScenario)
 		{

@@ -14,6 +14,7 @@ public class WidowBehavior : MonoBehaviour {
 	public bool canTurnOnLights, canTurnOffLights;
 	
 	private bool coroutineIsRunning;
+	private bool isWandering;
 	private float additiveNoise;
 	private float additiveScratches;
 	
@@ -365,10 +366,13 @@ public class WidowBehavior : MonoBehaviour {
 	 * Keep following the player by telling widow to move to the next position
 	 */
 	public void UpdateTargetPosition () {
+		//one wander at a time
+		if (initObj.hidingMode && isWandering) return;
 		waypoints.Add(transform.position);
 		
 		//for dynamic house, let her act like she is inside
 		if (initObj.hidingMode && waypoints.Count > 0) {
+			isWandering = true;
 			StartCoroutine("FindNextWayPoint", Random.Range(3,15));
 		} else {
 			nextWaypoint = playerPosition;
@@ -381,6 +385,7 @@ public class WidowBehavior : MonoBehaviour {
 	 */
 	private IEnumerator FindNextWayPoint (float wait) {
 		yield return new WaitForSeconds(wait);
+		isWandering = false;
 		nextWaypoint = waypoints[Random.Range(0,waypoints.Count-1)];
 		MoveTo(nextWaypoint, 0.65f, canTurnOffLights, true);
 	}
@@ -441,24 +446,24 @@ public class WidowBehavior : MonoBehaviour {
 				if (curDistance< distance) {
 					go = Goback;
 					distance = curDistance;
-					
-					if (go.GetComponent<Light>().enabled) {
-						
-						//if it has sound component, play it
-						if (go.GetComponent<AudioSource>()) {
-							go.audio.PlayOneShot(Camera.main.GetComponent<Init>().sound[18]);
-						}
-						
-						//deactivate the light component
-						go.GetComponent<Light>().enabled = false;
-						
-						//deactivate the light component of children - if they exist
-						if(go.GetComponentInChildren<Light>()) {
-							foreach(Behaviour childLight in go.GetComponentsInChildren<Light>()) {
-								childLight.enabled = false;
-							}
-						}
-					}	
+				}
+			}
+			
+			if (go != null && go.GetComponent<Light>().enabled) {
+				
+				//if it has sound component, play it
+				if (go.GetComponent<AudioSource>()) {
+					go.audio.PlayOneShot(Camera.main.GetComponent<Init>().sound[18]);
+				}
+				
+				//deactivate the light component
+				go.GetComponent<Light>().enabled = false;
+				
+				//deactivate the light component of children - if they exist
+				if(go.GetComponentInChildren<Light>()) {
+					foreach(Behaviour childLight in go.GetComponentsInChildren<Light>()) {
+						childLight.enabled = false;
+					}
 				}
 			}
 
@@ -471,10 +476,10 @@ public class WidowBehavior : MonoBehaviour {
 					if (curDistance < distance2) {
 						go2 = Goback;
 						distance2 = curDistance;
-						if (go2.renderer.enabled) {
-							Goback.renderer.enabled = false;
-						}
 					}
+				}
+				if (go2 != null && go2.renderer.enabled) {
+					go2.renderer.enabled = false;
 				}
 			}
 		}

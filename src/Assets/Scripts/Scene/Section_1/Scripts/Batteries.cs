@@ -30,7 +30,7 @@ public class Batteries : MonoBehaviour {
 		if(activateAll == true) {
 			int i = 0;
 			while(batteryId.Count < 8) {
-				id = Random.Range(0, batteries.Length - 1);
+				id = Random.Range(0, batteries.Length);
 				
 				if(!batteryId.Contains(id)) {
 					batteryId.Add(id);

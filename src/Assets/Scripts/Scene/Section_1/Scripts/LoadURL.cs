@@ -17,7 +17,7 @@ public class LoadURL : MonoBehaviour {
 		// check for errors
 		if (www.error == null) {
 			Debug.Log("WWW Ok! - result: " + www.text);
-			versionReal = int.Parse(www.text);
+			int.TryParse(www.text, out versionReal);
 
 			if(versionReal > versionNumber && GetComponent<GUIPopup>() == null) {
 				GUITitleScreen.popupIsOpen = true;
