@@ -110,7 +110,7 @@ public class StoryStartTests {
 
 		// 9 to 11: hard knocks, the dripping starts (in, out and in again: one knocking)
 		Play.Do("goto trigger_doorknock");
-		Play.Do("move 0 -1 0.3");
+		Play.Do("move 0 -1 0.6");
 		Play.Do("goto trigger_doorknock");
 		Play.Wait(6f);
 		Assert.Equal(11, Init.scenario);

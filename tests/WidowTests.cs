@@ -148,9 +148,11 @@ public class WidowTests {
 		Until(() => Distance(init) <= 2f, 15f);
 		Play.Wait(3f);
 		Assert.True(Distance(init) <= 2f);
-		Assert.True(init.widowInstance.GetComponent<WidowBehavior>().waypoints.Count < 20);   // she wanders, one waypoint at a time
 		Assert.DoesNotContain("Game over, man.", Play.Screen());
 		Assert.False(init.GetComponent<Vignetting>().enabled);
+		// there she wanders, one waypoint at a time
+		Play.Wait(3f);
+		Assert.True(init.widowInstance.GetComponent<WidowBehavior>().waypoints.Count < 10);
 
 		// Space brings the player out, where she still waits
 		Play.Do("press Space");
