@@ -18,23 +18,23 @@ public class EnvironmentFire : MonoBehaviour {
         audio.clip = Camera.main.GetComponent<Init>().sound[34];
         audio.loop = true;
         audio.Play();
-        GameObject fe1fire = GameObject.FindGameObjectWithTag("fire_extinguisher1");
-        GameObject fe2fire = GameObject.FindGameObjectWithTag("fire_extinguisher2");
-        if(fe1fire.GetComponent<ObjectPickup>() == null){
-            fe1fire.layer = 8;
-            fe1fire.AddComponent<BoxCollider>();
-            fe1fire.AddComponent<ObjectPickup>().item = Init.inventoryItemsType.FIRE_EXTINGUISHER;
-            fe1fire.GetComponent<ObjectPickup>().itemName = "Fire extinguisher";
-            fe1fire.GetComponent<ObjectPickup>().canRotate = true;
-            fe1fire.GetComponent<ObjectPickup>().zoomDistance = 0.45f;
+        GameObject ext1 = GameObject.FindGameObjectWithTag("fire_extinguisher1");
+        GameObject ext2 = GameObject.FindGameObjectWithTag("fire_extinguisher2");
+        if(ext1.GetComponent<ObjectPickup>() == null){
+            ext1.layer = 8;
+            ext1.AddComponent<BoxCollider>();
+            ext1.AddComponent<ObjectPickup>().item = Init.inventoryItemsType.FIRE_EXTINGUISHER;
+            ext1.GetComponent<ObjectPickup>().itemName = "Fire extinguisher";
+            ext1.GetComponent<ObjectPickup>().canRotate = true;
+            ext1.GetComponent<ObjectPickup>().zoomDistance = 0.45f;
         }
-        if(fe2fire.GetComponent<ObjectPickup>() == null){
-            fe2fire.layer = 8;
-            fe2fire.AddComponent<BoxCollider>();
-            fe2fire.AddComponent<ObjectPickup>().item = Init.inventoryItemsType.FIRE_EXTINGUISHER;
-            fe2fire.GetComponent<ObjectPickup>().itemName = "Fire extinguisher";
-            fe2fire.GetComponent<ObjectPickup>().canRotate = true;
-            fe2fire.GetComponent<ObjectPickup>().zoomDistance = 0.45f;
+        if(ext2.GetComponent<ObjectPickup>() == null){
+            ext2.layer = 8;
+            ext2.AddComponent<BoxCollider>();
+            ext2.AddComponent<ObjectPickup>().item = Init.inventoryItemsType.FIRE_EXTINGUISHER;
+            ext2.GetComponent<ObjectPickup>().itemName = "Fire extinguisher";
+            ext2.GetComponent<ObjectPickup>().canRotate = true;
+            ext2.GetComponent<ObjectPickup>().zoomDistance = 0.45f;
         }
     }
     

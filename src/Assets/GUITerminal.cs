@@ -279,18 +279,18 @@ public class GUITerminal : MonoBehaviour {
 				case "cd": {
 					try {
 						string[] dirSteps;
-						Directory idx = null;
+						Directory directory = null;
 						
 						string dir = input.Substring(3);
 						
 						
 						if (dir == ".." && currentDirectory != "/") {
 							currentDirectory = thisDirectory.parentFolder;
-							idx = directoryList.Find(delegate(Directory Directory) {
-								return Directory.directoryName.IndexOf(currentDirectory) > -1;
+							directory = directoryList.Find(delegate(Directory d) {
+								return d.directoryName.IndexOf(currentDirectory) > -1;
 							});
-							if(idx != null) {
-								thisDirectory = idx;
+							if(directory != null) {
+								thisDirectory = directory;
 								upDirectory = thisDirectory.parentFolder;
 								treeDirectory = treeDirectory.Substring(0, Math.Max(1, treeDirectory.LastIndexOf('/')));
 							}
@@ -301,13 +301,13 @@ public class GUITerminal : MonoBehaviour {
 								print("dir: " + dir);
 							}
 							if(dirSteps.Length == 0) {
-								idx = directoryList.Find(delegate(Directory Directory) {
-									return Directory.directoryName == dir;
+								directory = directoryList.Find(delegate(Directory d) {
+									return d.directoryName == dir;
 								});
-								if(idx != null && idx.parentFolder == currentDirectory && idx.isHidden == false) {
+								if(directory != null && directory.parentFolder == currentDirectory && directory.isHidden == false) {
 									upDirectory = currentDirectory;
 									currentDirectory = dir;
-									thisDirectory = idx;
+									thisDirectory = directory;
 									if(currentDirectory == "/") {
 										treeDirectory = currentDirectory;
 									}
@@ -328,29 +328,29 @@ public class GUITerminal : MonoBehaviour {
 									if(dirSteps[i] == "..") {
 										if(currentDirectory != "/") {
 											currentDirectory = thisDirectory.parentFolder;
-											idx = directoryList.Find(delegate(Directory Directory) {
-												return Directory.directoryName.IndexOf(currentDirectory) > -1;
+											directory = directoryList.Find(delegate(Directory d) {
+												return d.directoryName.IndexOf(currentDirectory) > -1;
 											});
-											if(idx != null) {
-												thisDirectory = idx;
+											if(directory != null) {
+												thisDirectory = directory;
 												upDirectory = thisDirectory.parentFolder;
 												treeDirectory = treeDirectory.Substring(0, Math.Max(1, treeDirectory.LastIndexOf('/')));
 											}
 										}
 										else {
-											idx = directoryList[0];
+											directory = directoryList[0];
 											currentDirectory = "/";
 											upDirectory = string.Empty;
 										}
 									}
 									else {
-										idx = directoryList.Find(delegate(Directory Directory) {
-											return Directory.directoryName == dirSteps[i];
+										directory = directoryList.Find(delegate(Directory d) {
+											return d.directoryName == dirSteps[i];
 										});
-										if(idx != null && idx != thisDirectory && idx.parentFolder == currentDirectory && idx.isHidden == false) {
+										if(directory != null && directory != thisDirectory && directory.parentFolder == currentDirectory && directory.isHidden == false) {
 											upDirectory = currentDirectory;
 											currentDirectory = dirSteps[i];
-											thisDirectory = idx;
+											thisDirectory = directory;
 											if(upDirectory == "/") {
 												treeDirectory = "/" + currentDirectory;
 											}
@@ -375,32 +375,32 @@ public class GUITerminal : MonoBehaviour {
 					break;
 				}
 				case "ls": {
-					Directory idx = thisDirectory;
+					Directory directory = thisDirectory;
 					bool error = false;
 					if(param.Length > 0) {
 						string[] dirSteps = param.Split('/');
 						try {
 							if(dirSteps.Length == 1) {
-								idx = directoryList.Find(delegate(Directory Directory) {
-									return Directory.directoryName == param;
+								directory = directoryList.Find(delegate(Directory d) {
+									return d.directoryName == param;
 								});
-								if(idx == null || idx.isHidden == true) {
+								if(directory == null || directory.isHidden == true) {
 									error = true;
 								}
 							}
 							else {
-								Directory returnIdx = null;
+								Directory stepDirectory = null;
 								for(int i = 0; i < dirSteps.Length; i ++) {
-									returnIdx = directoryList.Find(delegate(Directory Directory) {
-										return Directory.directoryName == dirSteps[i];
+									stepDirectory = directoryList.Find(delegate(Directory d) {
+										return d.directoryName == dirSteps[i];
 									});
 									if(i >= 1) {
-										if(returnIdx.parentFolder != dirSteps[i-1] && returnIdx.parentFolder != currentDirectory || returnIdx.isHidden == true) {
+										if(stepDirectory.parentFolder != dirSteps[i-1] && stepDirectory.parentFolder != currentDirectory || stepDirectory.isHidden == true) {
 											error = true;
 										}
 										else {
-											idx = directoryList.Find(delegate(Directory Directory) {
-												return Directory.directoryName == dirSteps[dirSteps.Length - 1];
+											directory = directoryList.Find(delegate(Directory d) {
+												return d.directoryName == dirSteps[dirSteps.Length - 1];
 											});
 										}
 									}
@@ -415,8 +415,8 @@ public class GUITerminal : MonoBehaviour {
 					}
 					
 					if(error == false) {
-						if(idx.directoryFiles.Length > 0 && idx.isHidden == false) {
-							foreach(File f in idx.directoryFiles) {
+						if(directory.directoryFiles.Length > 0 && directory.isHidden == false) {
+							foreach(File f in directory.directoryFiles) {
 								output += "\t" + f.fileName + "\n";
 							}
 						}
@@ -424,7 +424,7 @@ public class GUITerminal : MonoBehaviour {
 							output = string.Empty;
 						}
 						foreach(Directory d in directoryList) {
-							if(d.parentFolder == idx.directoryName && d.isHidden == false) {
+							if(d.parentFolder == directory.directoryName && d.isHidden == false) {
 								output += "\t" + d.directoryName + "/   ";
 							}
 						}

@@ -476,8 +476,8 @@ public class Init : MonoBehaviour{
 	}
 	
 	public static void FindAndChangeCameraFadeObjectLayer(){
-		GameObject bar = GameObject.Find("iTween Camera Fade");
-		if(bar) bar.layer = 13;
+		GameObject cameraFade = GameObject.Find("iTween Camera Fade");
+		if(cameraFade) cameraFade.layer = 13;
 	}
 	
 	IEnumerator GoToTitleScreenCo(){

@@ -439,12 +439,12 @@ public class WidowBehavior : MonoBehaviour {
 		//it only does this while she isn't coroutine - she can deactivate lights then be quickly instantiated
 		if (!coroutineIsRunning) {
 			
-			foreach (GameObject Goback in goL) {
-				Vector3 diff = Goback.transform.position - transform.position;
+			foreach (GameObject lightObj in goL) {
+				Vector3 diff = lightObj.transform.position - transform.position;
 				float curDistance= diff.sqrMagnitude;
 				
 				if (curDistance< distance) {
-					go = Goback;
+					go = lightObj;
 					distance = curDistance;
 				}
 			}
@@ -470,11 +470,11 @@ public class WidowBehavior : MonoBehaviour {
 			//if using flares and haloes, deactivate the halo closest to the light (the visible flare)
 			//1 yes, 0 no <init.useHalos>
 			if (Init.useHalos == 1) {
-				foreach (GameObject Goback in goH) {
-					Vector3 diff = Goback.transform.position - transform.position;
+				foreach (GameObject haloObj in goH) {
+					Vector3 diff = haloObj.transform.position - transform.position;
 					float curDistance= diff.sqrMagnitude;
 					if (curDistance < distance2) {
-						go2 = Goback;
+						go2 = haloObj;
 						distance2 = curDistance;
 					}
 				}
