@@ -63,14 +63,14 @@ public class DoorExit : MonoBehaviour
 		if(widowInstance != null){
 			widowInstance.GetComponent<WidowBehavior>().instantStare = true;
 			widowInstance.audio.PlayOneShot(screamSound);
-			ParticleSystem fireSm = (ParticleSystem)widowInstance.transform.FindChild("FireSmSide").particleSystem;
+			ParticleSystem fireSm = widowInstance.transform.FindChild("FireSmSide").particleSystem;
 			fireSm.startSize = 0;
 			fireSm.enableEmission = true;
 			iTween.ValueTo(this.gameObject, iTween.Hash( "from", 0, "to", 4, "time", 1, "onupdate", "FireGrow", "onupdatetarget", this.gameObject, "easetype", iTween.EaseType.easeInOutBounce));
 		}
 	}
 	private void FireGrow(float newValue){
-		((ParticleSystem)widowInstance.transform.FindChild("FireSmSide").particleSystem).startSize = newValue;
+		widowInstance.transform.FindChild("FireSmSide").particleSystem.startSize = newValue;
 	}
 	private void EndSpawnWidow(){
 		widowInstance = Instantiate(GameObject.Find("Main Camera").GetComponent<Init>().widowObject, new Vector3(4.4f, 0.5f, -5.7f), Quaternion.identity) as GameObject;

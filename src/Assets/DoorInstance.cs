@@ -100,7 +100,7 @@ public class DoorInstance : MonoBehaviour {
 		}
 		if(Init.scenario == 4){
 			if(this.gameObject.name == "door_bathroom"){
-				if(!(isOpen) && !(newEvent)){
+				if(!isOpen && !newEvent){
 					StartCoroutine("SelfOpenDoor", true);
 					newEvent = true;
 				}
@@ -144,7 +144,7 @@ public class DoorInstance : MonoBehaviour {
 	}
 
 	void OnBeginOpen(){
-		if(!(isOpening) && !(Init.intro) && !(Init.hasContinued)){
+		if(!isOpening && !Init.intro && !Init.hasContinued){
 			audio.PlayOneShot(sound_1);
 		}
 		isOpening = true;

@@ -166,7 +166,7 @@ public class Init : MonoBehaviour{
 		this.twirl = Camera.main.GetComponent<TwirlEffect>();
 		this.startPoint = GameObject.Find("startPoint").transform.position;
 		GameObject.Find("startPoint").GetComponent<BoxCollider>().enabled = false;
-		Instantiate(this.thunderObject, new Vector3((float)Random.Range(-20, 20), (float)Random.Range(5, 15), (float)Random.Range(-30, 5)), Quaternion.identity);
+		Instantiate(this.thunderObject, new Vector3(Random.Range(-20, 20), Random.Range(5, 15), Random.Range(-30, 5)), Quaternion.identity);
 		
 		//Set clues in scene:
 		notes = new GameObject[]{GameObject.FindGameObjectWithTag("note1"), GameObject.FindGameObjectWithTag("note2"), GameObject.FindGameObjectWithTag("note3"), GameObject.FindGameObjectWithTag("note4"), GameObject.FindGameObjectWithTag("note5"), GameObject.FindGameObjectWithTag("note6"), GameObject.FindGameObjectWithTag("note7")};		
@@ -273,8 +273,8 @@ public class Init : MonoBehaviour{
 		animationSequence = true;
 		StartDialogue(Init.messagesScen_1,true,0,2f,null,string.Empty);
 		StartCoroutine("IntroDialogueCo");
-		GUILayer1.GetComponent<GUIEffects>().NewDraw(guiVignette,true,new Rect(0f,0f,(float)Screen.width,(float)Screen.height),true,20f,6f,false,0);
-		GUILayer2.GetComponent<GUIEffects>().NewDraw(guiBlackedOut,true,new Rect(0f,0f,(float)Screen.width,(float)Screen.height),false,5f,2f,true,6);
+		GUILayer1.GetComponent<GUIEffects>().NewDraw(guiVignette,true,new Rect(0f,0f,Screen.width,Screen.height),true,20f,6f,false,0);
+		GUILayer2.GetComponent<GUIEffects>().NewDraw(guiBlackedOut,true,new Rect(0f,0f,Screen.width,Screen.height),false,5f,2f,true,6);
 	}
 
 	private IEnumerator IntroDialogueCo(){
@@ -588,7 +588,7 @@ public class Init : MonoBehaviour{
 		if( (Init.scenario>=13 && Init.scenario< 25) || Init.scenario>=25){
 			GameObject[] lightObjects = GameObject.FindGameObjectsWithTag("dynamic_light");
 			foreach(GameObject obj in lightObjects){
-				Behaviour light = (obj as GameObject).GetComponent("Light") as Behaviour;
+				Behaviour light = obj.GetComponent("Light") as Behaviour;
 				if(light.enabled!=turnOn){
 					if(obj.GetComponent<AudioSource>())
 						obj.audio.PlayOneShot(this.sound[18]);

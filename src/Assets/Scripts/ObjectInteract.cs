@@ -131,7 +131,7 @@ public class ObjectInteract : MonoBehaviour {
                                 temp = GameObject.Find("my_screen");
                                 temp.GetComponent<ObjectMaterial>().ObjectSetMaterial(2, initObj.objectTextures[1], false);
                                 Camera.main.GetComponent<RotationMotor>().hand.SetActive(true);
-                                iTween.MoveTo((Camera.main.GetComponent<RotationMotor>().hand), iTween.Hash("position", new Vector3(Camera.main.GetComponent<RotationMotor>().hand.transform.localPosition.x, Camera.main.GetComponent<RotationMotor>().hand.transform.localPosition.y + 0.18f, Camera.main.GetComponent<RotationMotor>().hand.transform.localPosition.z), "speed", 1, "easetype", iTween.EaseType.linear, "islocal", true));
+                                iTween.MoveTo(Camera.main.GetComponent<RotationMotor>().hand, iTween.Hash("position", new Vector3(Camera.main.GetComponent<RotationMotor>().hand.transform.localPosition.x, Camera.main.GetComponent<RotationMotor>().hand.transform.localPosition.y + 0.18f, Camera.main.GetComponent<RotationMotor>().hand.transform.localPosition.z), "speed", 1, "easetype", iTween.EaseType.linear, "islocal", true));
                                 StartCoroutine(AutoSkipMessage());
                                 
                             }

@@ -43,7 +43,7 @@ public class WidowBehavior : MonoBehaviour {
 		
 		player = GameObject.FindGameObjectWithTag("Player");
 		
-		canTurnOnLights = (Init.scenario != 21 && Init.scenario != 26 && Init.scenario != 25) ? true : false;
+		canTurnOnLights = Init.scenario != 21 && Init.scenario != 26 && Init.scenario != 25;
 		
 		safeZone = GameObject.Find("robertsoffice_safezone").transform;
 		
@@ -70,7 +70,7 @@ public class WidowBehavior : MonoBehaviour {
 		}
 		
 		//old factory or car we need to turn off lights
-		canTurnOffLights = (Init.scenario == 13 || Init.scenario == 21) ? true : false;
+		canTurnOffLights = Init.scenario == 13 || Init.scenario == 21;
 		
 		//original world we allow twirl and noise, but no chase
 		if (Init.scenario == 13) {
@@ -100,7 +100,7 @@ public class WidowBehavior : MonoBehaviour {
 			canChase = true;
 			
 			//if re-initiallizing the cabin, reset the lights
-			if ((Camera.main.gameObject).name == "Main Camera") {
+			if (Camera.main.gameObject.name == "Main Camera") {
 				Camera.main.GetComponent<Init>().ResetLights();
 				DeactivateNearestLightSource();
 			}
@@ -143,7 +143,7 @@ public class WidowBehavior : MonoBehaviour {
 		transform.rotation = Quaternion.Euler(temp);
 		
 		//if in original cabin building
-		if ((Camera.main.gameObject).name == "Main Camera") {
+		if (Camera.main.gameObject.name == "Main Camera") {
 			
 			//if widow needs to act
 			if (Camera.main.GetComponent<Init>().widowAppear) {
@@ -171,12 +171,12 @@ public class WidowBehavior : MonoBehaviour {
 			}
 			
 		//if we are in the dynamic house
-		} else if ((Camera.main.gameObject).name == "ActionCamera3" && !isStaringIntoFace && instantStare) {
+		} else if (Camera.main.gameObject.name == "ActionCamera3" && !isStaringIntoFace && instantStare) {
 			ZoomIntoFace();
 		}
 		
 		//containerized logic
-		if ((Camera.main.gameObject).name == "Main Camera") {
+		if (Camera.main.gameObject.name == "Main Camera") {
 			
 			//if we hava stared into the players face, then update the player position
 			if(hasStaredIntoFace) playerPosition = new Vector3(player.transform.position.x,transform.position.y,player.transform.position.z);
@@ -256,8 +256,8 @@ public class WidowBehavior : MonoBehaviour {
 				
 				//if possible twirl on the screen
 				if (twirl != null) {
-					float rand1 = (float) Random.Range(1,5) / distanceToWidow;
-					float rand2 = (float) Random.Range(1,5) / distanceToWidow;
+					float rand1 = Random.Range(1,5) / distanceToWidow;
+					float rand2 = Random.Range(1,5) / distanceToWidow;
 					twirl.radius = new Vector2(rand1,rand2);
 					twirl.angle += Random.Range(1,3);
 				}
@@ -319,7 +319,7 @@ public class WidowBehavior : MonoBehaviour {
 		coroutineIsRunning = true;
 		
 		yield return new WaitForSeconds(delay);
-		if ((Camera.main.gameObject).name == "Main Camera") {
+		if (Camera.main.gameObject.name == "Main Camera") {
 			Camera.main.GetComponent<NoiseEffect>().enabled = false;
 			Camera.main.GetComponent<TwirlEffect>().enabled = false;
 			Camera.main.GetComponent<Vignetting>().enabled = false;

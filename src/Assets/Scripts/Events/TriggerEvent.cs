@@ -378,7 +378,7 @@ public class TriggerEvent : MonoBehaviour
 		obj.GetComponent<ObjectMaterial>().ObjectSetMaterial(matId, Camera.main.GetComponent<Init>().objectTextures[index], true);
 		
 		//enable any lights that may be attached to an object
-		if(obj.transform.FindChild("monitor_light") != null) ((GameObject)obj.transform.FindChild("monitor_light").gameObject).GetComponent<Light>().enabled = true;
+		if(obj.transform.FindChild("monitor_light") != null) obj.transform.FindChild("monitor_light").gameObject.GetComponent<Light>().enabled = true;
 		
 		//also play a sound cue when the material switches
 		if(playSound)
