@@ -212,9 +212,7 @@ public class GUITerminal : MonoBehaviour {
 			cursorText = treeDirectory == "/home" ? "~$" + inputCommand : treeDirectory + "$" + inputCommand;
 		}
 		
-		char key;
-		foreach(char c in Input.inputString) {
-			key = c;
+		foreach(char key in Input.inputString) {
 			if(key == '\b') {
 				if(inputCommand.Length != 0) {
 					inputCommand = inputCommand.Substring(0, inputCommand.Length - 1);

@@ -705,10 +705,8 @@ public class Init : MonoBehaviour{
 		PlayerPrefs.SetInt("Clues",Init.cluesFound);
 		
 		//Save chairs pos_rot:
-		Vector3 chair1Pos = GameObject.Find("chair_standard_blue_moveable").transform.position;
-		Vector3 chair2Pos = GameObject.Find("bar_stool_moveable").transform.position;
-		PlayerPrefsX.SetVector3("chair1_pos",chair1Pos);
-		PlayerPrefsX.SetVector3("chair2_pos",chair2Pos);
+		PlayerPrefsX.SetVector3("chair1_pos",GameObject.Find("chair_standard_blue_moveable").transform.position);
+		PlayerPrefsX.SetVector3("chair2_pos",GameObject.Find("bar_stool_moveable").transform.position);
 		PlayerPrefsX.SetQuaternion("chair1_rot",GameObject.Find("chair_standard_blue_moveable").transform.rotation);
 		PlayerPrefsX.SetQuaternion("chair2_rot",GameObject.Find("bar_stool_moveable").transform.rotation);
 		
@@ -716,30 +714,24 @@ public class Init : MonoBehaviour{
 		PlayerPrefsX.SetBool("PasswordNote",hasLoggedOnComputer);
 		
 		//Inventory items save and load:
-		string[] inventoryNames = inventoryItemsNames.ToArray();
 		string newInventoryNames = string.Empty;
-		foreach(string item in inventoryNames){
+		foreach(string item in inventoryItemsNames){
 			newInventoryNames += item + ",";
 		}
 		print ("Items to save: " + newInventoryNames);
 		PlayerPrefs.SetString("InventoryItems",newInventoryNames);
 		
-		List<string> tempList = new List<string> ();
+		string newInventoryTypes = string.Empty;
 		foreach(inventoryItemsType item in inventoryItems){
-			tempList.Add(item.ToString());
+			newInventoryTypes += item.ToString() + ",";
 		}
-		string newString = string.Empty;
-		foreach(string item in tempList){
-			newString += item + ",";
-		}
-		print ("Item types to save: " + newString);
-		PlayerPrefs.SetString("InventoryItemTypes",newString);
+		print ("Item types to save: " + newInventoryTypes);
+		PlayerPrefs.SetString("InventoryItemTypes",newInventoryTypes);
 
 		if(inventoryItems.Contains(inventoryItemsType.FLASHLIGHT) && batteries<4){
 			print ("saving batteries!");
-			int[] batteryIds = this.GetComponent<Batteries>().batteryId.ToArray();
 			string batteriesLeft = string.Empty;
-			foreach(int id in batteryIds){
+			foreach(int id in this.GetComponent<Batteries>().batteryId){
 				batteriesLeft += id.ToString() + " ";
 			}
 			print ("Saved batteries: " + batteriesLeft);

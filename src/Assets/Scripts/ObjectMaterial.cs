@@ -7,7 +7,6 @@ public class ObjectMaterial : MonoBehaviour {
 
     public void ObjectSetMaterial (int matId, Texture newTexture, bool lit) 
 	{
-		mats = new Material[renderer.materials.Length];
 		mats = renderer.materials;
     	mats[matId].mainTexture = newTexture;
         if(lit)
