@@ -58,12 +58,12 @@ public class EnvironmentFlashLight : MonoBehaviour {
 						// No blinking at first, being lit
 						if(batteryLevel > 0) 
 						{
-							DeactivateLight(true);
+							SetLightActive(true);
 							iTween.ValueTo(gameObject, iTween.Hash("name", "decreaseBattery", "from", batteryLevel, "to", 0,  "time", batteryLevel * 1.1f, "onupdate", "DecreaseBattery", "onupdatetarget", gameObject, "oncomplete", "DecreaseBatteryComplete", "oncompletetarget", gameObject, "easetype", iTween.EaseType.linear));
 						}
 						else
 						{
-							DeactivateLight(false); 
+							SetLightActive(false); 
 						}
 						
 						iTween.MoveTo(flashLight, iTween.Hash("position", new Vector3(flashLight.transform.localPosition.x, flashLight.transform.localPosition.y + 0.24f, flashLight.transform.localPosition.z), "speed", 0.25f, "easetype", iTween.EaseType.easeOutQuart, "islocal", true));
@@ -146,7 +146,7 @@ public class EnvironmentFlashLight : MonoBehaviour {
 		{
 			blink = false;
 			StopCoroutine("BlinkLight");
-			StartCoroutine(FireFlashLight(0.1f, "DeactivateLight", new string[0], new bool[]{false}));
+			StartCoroutine(FireFlashLight(0.1f, "SetLightActive", new string[0], new bool[]{false}));
 			batteryDead = true;
 			fire = true;
 		}
@@ -176,7 +176,7 @@ public class EnvironmentFlashLight : MonoBehaviour {
 		{
 			blink = false;
 			GetComponent<GUINotification>().NewNotification(new string[]{"Battery depleted."});
-			DeactivateLight(false);
+			SetLightActive(false);
 		}
 		try{// catch potential iTween error if the itween is decreasing while the light is off. Rare but it happens
 			iTween.StopByName(gameObject, "decreaseBattery");
@@ -200,11 +200,11 @@ public class EnvironmentFlashLight : MonoBehaviour {
 		{
 			blink = !blink;
 			isBlinking = false;
-			DeactivateLight(blink);
+			SetLightActive(blink);
 		}
 	}
 	
-	public void DeactivateLight(bool active)
+	public void SetLightActive(bool active)
 	{
 		flashLight.transform.FindChild("flashlight").transform.FindChild("Spotlight").gameObject.SetActive(active);
 	}

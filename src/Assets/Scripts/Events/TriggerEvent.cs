@@ -395,7 +395,7 @@ public class TriggerEvent : MonoBehaviour
 				player.isLookingAt = true;
 				player.myLastPosition = transform.position;
 				player.sitSpeed = 1.5f;
-				player.SitDown(1.5f);
+				player.SitDown(player.sitSpeed);
 				break;
 			case "stopLookAt":
 				player.isLookingAt = false;
